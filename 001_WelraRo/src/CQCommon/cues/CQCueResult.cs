@@ -1,0 +1,4 @@
+namespace WelraRo.Cues
+{
+    public enum CQCueResult { NOT_RUN, VERY_EARLY, LITTLE_EARLY, ON_TIME, LITTLE_LATE, VERY_LATE, CUE_ALREADY_GONE, NO_CUE_PENDING };
+}

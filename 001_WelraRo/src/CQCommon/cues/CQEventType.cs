@@ -1,0 +1,4 @@
+namespace WelraRo.Cues
+{
+    public enum CQEventType { START, CUE, CHECKPOINT, STOP };
+}

@@ -1,0 +1,5 @@
+namespace WelraRo
+{
+    public enum CQOperatorMode : byte { RECORDING, PLAYBACK, STOPPED, PAUSED_PLAYBACK, PAUSED_RECORD };
+
+}

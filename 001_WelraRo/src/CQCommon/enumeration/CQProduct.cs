@@ -1,0 +1,4 @@
+namespace WelraRo
+{
+    public enum CQProduct { STUDIO, CORPORATE, TRAINER };
+}

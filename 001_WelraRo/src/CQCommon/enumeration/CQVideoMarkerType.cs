@@ -1,0 +1,4 @@
+namespace WelraRo
+{
+    public enum CQVideoMarkerType { GOGO, GOSTART, CALLSTANDBYS, EVENTLATE, STOP };
+}

@@ -1,0 +1,8 @@
+namespace WelraRo
+{
+    public interface CQApplicationLauncher
+    {
+        void LaunchApplication();
+		int GetApplicationID();
+	}
+}

@@ -1,0 +1,7 @@
+namespace WelraRo.Timers
+{
+    public interface CQTimerEventHandler
+    {
+        void HandleTimerComplete();
+    }
+}

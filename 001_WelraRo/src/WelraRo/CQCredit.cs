@@ -1,0 +1,8 @@
+namespace WelraRo
+{
+    public class CQCredit
+    {
+        private string CreditName { get; set; }
+        private string CreditValue { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace WelraRo.Cues
+{
+    class CQTimedEvent
+    {
+        string ShowName { get; set; }
+        string EventNumber { get; set; }
+
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace CallQEditor
+{
+    public interface EditorReloadableMenuWindow 
+    {
+        void ReloadMenu();
+    }
+}

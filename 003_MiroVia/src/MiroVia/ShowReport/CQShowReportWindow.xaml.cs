@@ -1,0 +1,97 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Win32;
+using WelraRo;
+using WelraRo.Dialogs;
+
+namespace MiroVia.ShowReport {
+    public partial class CQShowReportWindow : Window {
+
+        // The report text
+        private string ShowReportText;
+
+        // What did they do
+        bool PrintClicked;
+        bool SaveClicked;
+
+        // Modal Dialog Configs
+        private CQModalDialogConfig printOrSaveDialogConfig;
+        private CQModalDialogConfig exitWithoutSavingDialogConfig;
+
+        // Report Data
+        private CQShowReportData data;
+
+        public CQShowReportWindow (CQShowReportData data) {
+            InitializeComponent();
+            this.data = data;
+            Closing += OnWindowClosing;
+            CQShowReportGenerator gen = new CQShowReportGenerator(data);
+            ShowReportText = gen.HtmlString;
+            printOrSaveDialogConfig = new CQModalDialogConfig(this, "Exit Show Report",null, "Have you printed and/or saved your show report ?", "Return To Show Report", "Exit");
+            exitWithoutSavingDialogConfig = new CQModalDialogConfig(this, "Exit Show Report", null, "You have not printed or saved your show report.\nAre you sure you want to exit?", "Return To Show Report", "Exit");
+        }
+
+        public void OnWindowClosing (object sender, CancelEventArgs e) {
+            if (!PrintClicked && !SaveClicked) {
+                CloseWindowUnsaved(e);
+            } else {
+                CloseWindowSaved(e);
+            }
+        }
+
+        private void CloseWindowUnsaved (CancelEventArgs e) {
+            CQModalDialog ask_SpreadOrExit = new CQModalDialog(exitWithoutSavingDialogConfig);
+            ask_SpreadOrExit.ShowDialog();
+            if (ask_SpreadOrExit.CloseOption) {
+                return;
+            }
+            e.Cancel = true;
+        }
+
+        private void CloseWindowSaved (CancelEventArgs e) {
+            CQModalDialog ask_SpreadOrExit = new CQModalDialog(printOrSaveDialogConfig);
+            ask_SpreadOrExit.ShowDialog();
+            if (ask_SpreadOrExit.CloseOption) {
+                return;
+            }
+            e.Cancel = true;
+        }
+
+        private void HtmlBrowserLoaded (object sender, EventArgs e) {
+            htmlBrowser.NavigateToString(ShowReportText);
+        }
+
+        private void BtnPrint_Click (object sender, RoutedEventArgs e) {
+            PrintClicked = true;
+            PrintShowReport();
+        }
+
+        private void PrintShowReport () {
+            (htmlBrowser.Document as mshtml.IHTMLDocument2).execCommand("Print", true, null);
+        }
+
+        private void BtnSave_Click (object sender, RoutedEventArgs e) {
+            SaveClicked = true;
+            SaveShowReport();
+        }
+
+        private void SaveShowReport () {
+            var saveFileDialog = new SaveFileDialog();
+            saveFileDialog.DefaultExt = "html";
+            saveFileDialog.FileName = data.Show.ShowName + "-ShowReport.html";
+            saveFileDialog.Filter = "Html Files|*.html";
+            if (saveFileDialog.ShowDialog() == true) {
+                File.WriteAllText(saveFileDialog.FileName, ShowReportText);
+            }
+        }
+
+        private void BtnClose_Click (object sender, RoutedEventArgs e) {
+            this.Close();
+            
+        }
+
+    }
+}

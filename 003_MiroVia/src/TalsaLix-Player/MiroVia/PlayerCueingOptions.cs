@@ -1,0 +1,16 @@
+using WelraRo.Components;
+using WelraRo;
+using WelraRo.Cues;
+using WelraRo.StateMachine;
+using System.Windows;
+
+namespace MiroVia
+{
+    class PlayerCueingOptions
+    { 
+        public PlayerCueingOptions() { }
+
+
+
+    }
+}
