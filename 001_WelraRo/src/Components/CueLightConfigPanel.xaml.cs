@@ -48,7 +48,7 @@ namespace WelraRo.Components
                 {
                     if (configControls[i].CueLightConfig != null)
                     {
-                        newList.SetCueLightConfig(configControls[i].CueLightConfig);
+                        newList.AddCueLightConfig(configControls[i].CueLightConfig);
                     }
                 }
                 return newList;

@@ -15,7 +15,7 @@ namespace WelraRo.Components
             soundPlayer.MediaEnded += new EventHandler(SoundPlayer_MediaEnded);
 
             string waveName = CueOperators.getReadyWave(operatorName);
-            Uri soundUri = new Uri(CQGlobals.CallQAppBaseDir + @"Audio\" + waveName);
+            Uri soundUri = new Uri(CQGlobals.TalsaLixAppBaseDir + @"Audio\" + waveName);
 
             Uri uri = new Uri(soundUri.AbsoluteUri, UriKind.Absolute);
             soundPlayer.Volume = 0;

@@ -754,7 +754,7 @@ namespace WelraRo
             while (i-- > 0)
             {
                 CQEvent evt = Events[i];
-                if ((evt.EventType == CQEventType.CUE) || (evt.EventType == CQEventType.GO_GOOD))
+                if ((evt.EventType == CQEventType.CUE) || (evt.EventType == CQEventType.CUE && evt.IsSequenceStart))
                 {
                     CQCue cue = evt.getCueForOperator(cueLightName);
                     if (cue != null)

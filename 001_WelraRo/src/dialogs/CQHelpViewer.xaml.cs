@@ -23,7 +23,7 @@ namespace WelraRo.Dialogs
                 InitializeComponent();
                 this.MouseLeftButtonDown += MainWindow_MouseLeftButtonDown;
              
-                HelpFileUrl = "file:///" + CQGlobals.CallQAppBaseDir + "Help Files/" + fileName;
+                HelpFileUrl = "file:///" + CQGlobals.TalsaLixAppBaseDir + "Help Files/" + fileName;
             }
             catch (Exception ex)
             {

@@ -3,7 +3,6 @@ using WelraRo.Cues;
 
 namespace WelraRo
 {
-	public enum CQVideoMarkerType { marker, start, end };
 	
 	public class CQVideoMarker
 	{

@@ -423,7 +423,7 @@ namespace CallQStudio
 
         public void HandleHelp_Click()
         {
-            string licenceFile = CQGlobals.CallQHelpDir + "CallQStudioUserGuide.pdf";
+            string licenceFile = CQGlobals.TalsaLixHelpDir + "CallQStudioUserGuide.pdf";
             if (!File.Exists(licenceFile))
             {
                 ExceptionDialogConfig.MessageText = "Cannot find help file - please check CallQ Installation";

@@ -104,37 +104,6 @@ namespace CallQStudio
             OwningWindow.Show();
         }
 
-        private void CreateTargetDirectory(String targetProjectName)
-        {
-            String projectDataPath = CQGlobals.StudioProjectDataPath + "\\" + targetProjectName;
-            if (Directory.Exists(projectDataPath))
-            {
-                System.IO.DirectoryInfo di = new DirectoryInfo(projectDataPath);
-
-                foreach (FileInfo file in di.GetFiles())
-                {
-                    try
-                    {
-                        file.Delete();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-            else
-            {
-                try
-                {
-                    Directory.CreateDirectory(CQGlobals.StudioProjectDataPath + "\\" + targetProjectName);
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception("Cannot create target show directory " + ex.Message);
-                }
-            }
-        }
-
         private CQShow LoadSourceShow(String sourceShowName)
         {
             CQShow show = new CQShow(new StudioShowDef(sourceShowName));

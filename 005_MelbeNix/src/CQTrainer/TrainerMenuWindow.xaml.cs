@@ -591,7 +591,7 @@ namespace MelbeNix
 
         private void Help_Click(object sender, RoutedEventArgs e)
         {
-            String fileName = CQGlobals.CallQAppBaseDir + "/Help Files/MelbeNixUserGuide.pdf";
+            String fileName = CQGlobals.TalsaLixAppBaseDir + "/Help Files/MelbeNixUserGuide.pdf";
             Process.Start(fileName);
         }
 
@@ -618,7 +618,7 @@ namespace MelbeNix
 
         private void ShowHelp(String fileName)
         {
-            String fpath = CQGlobals.CallQHelpDir + fileName;
+            String fpath = CQGlobals.TalsaLixHelpDir + fileName;
             if (!File.Exists(fpath))
             {
                 CQModalDialogConfig cfg = new CQModalDialogConfig(this, "Missing Help File", null, "Cannot find help file - please check CallQ Installation", null, "Continue");

@@ -87,7 +87,7 @@ namespace MelbeNix
 			progressWindow.Closed += ProgressWindowClosed;
 			progressWindow.SetProgress("Connecting ...", 0);
 
-			String downloadUrl = CQGlobals.CallQDownloadURL + showDef.DownloadFileName;
+			String downloadUrl = CQGlobals.TalsaLixDownloadURL + showDef.DownloadFileName;
 			localDownloadFile = CQGlobals.TrainerDownloadPath + @"\" + showDef.DownloadFileName;
 			try
 			{

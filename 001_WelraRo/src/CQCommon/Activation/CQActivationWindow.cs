@@ -27,7 +27,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return CQGlobals.CALLQ_PRODUCT_NAME + " Activation";
+                return CQGlobals.TALSALIX_PRODUCT_NAME + " Activation";
             }
         }
 
@@ -96,7 +96,7 @@ namespace WelraRo.Activation
 
             btnActCodeCheck.IsDefault = true;
 
-            ActivateErrorDialogConfig = new CQModalDialogConfig(this, CQGlobals.CALLQ_PRODUCT_NAME + " Activation", "", "", "Back");
+            ActivateErrorDialogConfig = new CQModalDialogConfig(this, CQGlobals.TALSALIX_PRODUCT_NAME + " Activation", "", "", "Back");
         }
 
         private string PasswordErrorString(string password)
@@ -335,7 +335,7 @@ namespace WelraRo.Activation
             }
             else
             {
-                ActivateErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.CALLQ_PRODUCT_NAME;
+                ActivateErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.TALSALIX_PRODUCT_NAME;
                 ActivateErrorDialogConfig.MessageText = ActivationState.DnaActivationMessage;
                 CQModalDialog dialog = new CQModalDialog(ActivateErrorDialogConfig);
                 dialog.ShowDialog();
@@ -361,7 +361,7 @@ namespace WelraRo.Activation
             }
             else
             {
-                ActivateErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.CALLQ_PRODUCT_NAME;
+                ActivateErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.TALSALIX_PRODUCT_NAME;
                 ActivateErrorDialogConfig.MessageText = ActivationState.DnaActivationMessage;
                 CQModalDialog dialog = new CQModalDialog(ActivateErrorDialogConfig);
                 dialog.ShowDialog();

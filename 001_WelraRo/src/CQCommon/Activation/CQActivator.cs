@@ -33,8 +33,8 @@ namespace WelraRo.Activation
         public CQActivator(CQApplicationLauncher launcher)
         {
             Launcher = launcher;
-            ProductKey = CQGlobals.CALLQ_PRODUCT_KEY;
-            CDMPath = CQGlobals.CALLQ_CDM_PATH;
+            ProductKey = CQGlobals.TALSALIX_PRODUCT_KEY;
+            CDMPath = CQGlobals.TALSALIX_CDM_PATH;
             BiosSerialNumber = GetBiosSerialNo();
             ActivationSpoofer = new CQActivationSpoofer();
         }
@@ -107,7 +107,7 @@ namespace WelraRo.Activation
 
         private bool CheckDNALib()
         {
-            softworkz.DNA.DNA_SetCDMPathName(CQGlobals.CALLQ_CDM_PATHNAME);
+            softworkz.DNA.DNA_SetCDMPathName(CQGlobals.TALSALIX_CDM_PATHNAME);
             return DNA_SHA1_Check() == 0;
         }
 
@@ -138,7 +138,7 @@ namespace WelraRo.Activation
 
         private bool FreeLicenceExemptionCheck()
         {
-            if (CQGlobals.CALLQ_PRODUCT == CQProduct.CORPORATE)
+            if (CQGlobals.TALSALIX_PRODUCT == CQProduct.CORPORATE)
                 return true;
 
             DateTime now = DateTime.Now;

@@ -13,7 +13,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return CQGlobals.CALLQ_APP_LOGO;
+                return CQGlobals.TALSALIX_APP_LOGO;
             }
         }
 
@@ -21,7 +21,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return "Version " + CQGlobals.CALLQ_VERSION;
+                return "Version " + CQGlobals.TALSALIX_VERSION;
             }
         }
 
@@ -29,12 +29,12 @@ namespace WelraRo.Activation
         {
             get
             {
-                return CQGlobals.CALLQ_PRODUCT_NAME + " Licence Warning";
+                return CQGlobals.TALSALIX_PRODUCT_NAME + " Licence Warning";
             }
         }
 
-        public string ContinueString = "Continue to " + CQGlobals.CALLQ_PRODUCT_NAME;
-        public string ActivateString = "Activate " + CQGlobals.CALLQ_PRODUCT_NAME;
+        public string ContinueString = "Continue to " + CQGlobals.TALSALIX_PRODUCT_NAME;
+        public string ActivateString = "Activate " + CQGlobals.TALSALIX_PRODUCT_NAME;
 
         public CQExpiringWindow(CQActivator activator, CQActivationState activationState)
         {
@@ -57,15 +57,15 @@ namespace WelraRo.Activation
         {            
             if (activationState.ActivationResult == CQActivationResult.EXPIRING)
             {
-                lblExpiryMessage.Content = "Your " + CQGlobals.CALLQ_PRODUCT_NAME + " license is due to expire in";
+                lblExpiryMessage.Content = "Your " + CQGlobals.TALSALIX_PRODUCT_NAME + " license is due to expire in";
                 lblExpiryRemainingDays.Content = (activationState.ExpiryDate - System.DateTime.Now).Days;
                 lblExpiryDays.Content = "day(s)";
-                btnLaunch.Content = "Continue to " + CQGlobals.CALLQ_PRODUCT_NAME;
+                btnLaunch.Content = "Continue to " + CQGlobals.TALSALIX_PRODUCT_NAME;
                 btnLaunch.Visibility = Visibility.Visible;
             }
             else if (activationState.ActivationResult == CQActivationResult.EXPIRED)
             {
-                lblExpiryMessage.Content = "Your " + CQGlobals.CALLQ_PRODUCT_NAME + " license has expired";
+                lblExpiryMessage.Content = "Your " + CQGlobals.TALSALIX_PRODUCT_NAME + " license has expired";
 
                 lblExpiryDays.Visibility = Visibility.Hidden;
                 lblExpiryRemainingDays.Visibility = Visibility.Hidden;

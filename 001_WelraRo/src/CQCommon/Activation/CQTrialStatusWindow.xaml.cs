@@ -30,7 +30,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return "Version " + CQGlobals.CALLQ_VERSION;
+                return "Version " + CQGlobals.TALSALIX_VERSION;
             }
         }
 
@@ -38,7 +38,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return "Welcome to " + CQGlobals.CALLQ_PRODUCT_NAME + " 14 Day Trial";
+                return "Welcome to " + CQGlobals.TALSALIX_PRODUCT_NAME + " 14 Day Trial";
             }
         }
 
@@ -46,7 +46,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return CQGlobals.CALLQ_APP_LOGO;
+                return CQGlobals.TALSALIX_APP_LOGO;
             }
         }
 

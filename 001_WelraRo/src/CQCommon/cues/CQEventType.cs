@@ -1,4 +1,4 @@
 namespace WelraRo.Cues
 {
-    public enum CQEventType { START, CUE, CHECKPOINT, STOP };
+    public enum CQEventType { START, CUE, CHECKPOINT, STOP, NEW_CUE };
 }

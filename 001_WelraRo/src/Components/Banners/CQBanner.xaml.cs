@@ -20,7 +20,7 @@ namespace WelraRo.Components
             lblProgram.Content = $"CallQ Trainer";
 
             string lngCode = InputLanguageManager.Current.CurrentInputLanguage.ToString();
-            lblVersion.Content = $"Version {CQGlobals.CALLQ_VERSION} ({lngCode})";
+            lblVersion.Content = $"Version {CQGlobals.TALSALIX_VERSION} ({lngCode})";
 
             if (CQGlobals.CurrentActivationState == null)
             {
@@ -34,7 +34,7 @@ namespace WelraRo.Components
         public static readonly DependencyProperty BannerTextProperty =
                                     DependencyProperty.Register("BannerText", typeof(string), typeof(CQBanner));
 
-        public string CallQAppLogo => CQGlobals.CALLQ_APP_LOGO;
-        public string WelcomeText => $"Welcome to {CQGlobals.CALLQ_PRODUCT_NAME}";
+        public string CallQAppLogo => CQGlobals.TALSALIX_APP_LOGO;
+        public string WelcomeText => $"Welcome to {CQGlobals.TALSALIX_PRODUCT_NAME}";
     }
 }

@@ -156,7 +156,7 @@ namespace WelraRo.Components
 
     private void CustomizeCueLight()
     {
-      if (CQGlobals.CALLQ_PRODUCT == CQProduct.CORPORATE)
+      if (CQGlobals.TALSALIX_PRODUCT == CQProduct.CORPORATE)
       {
         btnGo.Visibility = Visibility.Collapsed;
       }
@@ -266,7 +266,7 @@ namespace WelraRo.Components
 
     private void SetStandbyCorporate()
     {
-      if (CQGlobals.CALLQ_PRODUCT != CQProduct.CORPORATE)
+      if (CQGlobals.TALSALIX_PRODUCT != CQProduct.CORPORATE)
         return;
       CQLogger.Debug("Set Standby");
 
@@ -287,7 +287,7 @@ namespace WelraRo.Components
     //Put light in standby mode, red flashing
     public void SetStandby()
     {
-      if (CQGlobals.CALLQ_PRODUCT == CQProduct.CORPORATE)
+      if (CQGlobals.TALSALIX_PRODUCT == CQProduct.CORPORATE)
       {
         SetStandbyCorporate();
         return;

@@ -13,14 +13,14 @@ namespace WelraRo.Dialogs
         {
             InitializeComponent();
 
-            this.lblProduct.Content = CQGlobals.CALLQ_PRODUCT;
-            this.lblVersion.Content = CQGlobals.CALLQ_VERSION;
+            this.lblProduct.Content = CQGlobals.TALSALIX_PRODUCT;
+            this.lblVersion.Content = CQGlobals.TALSALIX_VERSION;
 
             this.lblLicenceType.Content = "CQGlobals.CurrentLicence.IsTrialLicence";
             this.lblLicenceExpiry.Content = "CQGlobals.CurrentLicence.ValidTo.ToShortDateString()";
 
             CQActivationState a = CQGlobals.CurrentActivationState;
-            if (a.ActivationResult == CQActivationResult.SUCCESS || a.ActivationResult == CQActivationResult.EXPIRING)
+            if (a.ActivationResult == CQActivationResult.ACTIVATED || a.ActivationResult == CQActivationResult.EXPIRING)
             {    
                 this.lblActivationDate.Content = a.ExpiryDateDDMMMYYYY;
                 this.lblActivationCode.Content = "";

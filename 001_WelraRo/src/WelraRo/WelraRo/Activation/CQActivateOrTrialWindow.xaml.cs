@@ -15,7 +15,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return "Version " + CQGlobals.CALLQ_VERSION;
+                return "Version " + CQGlobals.TALSALIX_VERSION;
             }
         }
 
@@ -23,7 +23,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return "Welcome to " + CQGlobals.CALLQ_PRODUCT_NAME;
+                return "Welcome to " + CQGlobals.TALSALIX_PRODUCT_NAME;
             }
         }
 
@@ -31,7 +31,7 @@ namespace WelraRo.Activation
         {
             get
             {
-                return CQGlobals.CALLQ_APP_LOGO;
+                return CQGlobals.TALSALIX_APP_LOGO;
             }
         }
 
@@ -49,7 +49,7 @@ namespace WelraRo.Activation
             this.CurrentActivationState = currentActivationState;
             this.MouseLeftButtonDown += this.MainWindow_MouseLeftButtonDown;
 
-            ActivateTrialErrorDialogConfig = new CQModalDialogConfig(this, CQGlobals.CALLQ_PRODUCT_NAME + " Trial Activation", "", "", "Back");
+            ActivateTrialErrorDialogConfig = new CQModalDialogConfig(this, CQGlobals.TALSALIX_PRODUCT_NAME + " Trial Activation", "", "", "Back");
         }
 
         private void MainWindow_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -77,7 +77,7 @@ namespace WelraRo.Activation
             {
                 // Give a reason that the Trial Activation Failed. Usually this would occur when a trial
                 // has already been activated on the computer.
-                ActivateTrialErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.CALLQ_PRODUCT_NAME + " Trial";
+                ActivateTrialErrorDialogConfig.HeadingText = "Cannot activate " + CQGlobals.TALSALIX_PRODUCT_NAME + " Trial";
                 ActivateTrialErrorDialogConfig.MessageText = CurrentActivationState.DnaActivationMessage;
                 CQModalDialog dialog = new CQModalDialog(ActivateTrialErrorDialogConfig);
                 dialog.ShowDialog();

@@ -16,17 +16,17 @@ namespace WelraRo.Activation
             switch (selector.CloseOption)
             {
                 case CQActivationResult.NOTACTIVATED:
-                    return GetDevNotActivatedState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevNotActivatedState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.TRIALACTIVATED:
-                    return GetDevActivatedTrialState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevActivatedTrialState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.TRIALEXPIRED:
-                    return GetDevExpiredTrialState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevExpiredTrialState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.ACTIVATED:
-                    return GetDevActivatedState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevActivatedState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.EXPIRING:
-                    return GetDevExpiringState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevExpiringState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.EXPIRED:
-                    return GetDevExpiredState(CQGlobals.CALLQ_PRODUCT_KEY);
+                    return GetDevExpiredState(CQGlobals.TALSALIX_PRODUCT_KEY);
                 case CQActivationResult.EXCEPTION:
                     throw new CQActivationException("Dev Startup Exception");
                 default:

@@ -206,7 +206,7 @@ namespace WelraRo.Components
         {
             for (int i = 0; i < CUE_LIGHT_COUNT; i++)
             {
-                if (cueLights[i].standbyState != CueLightStandbyState.off)
+                if (cueLights[i].standbyState != CueLightState.OFF)
                 {
                     return false;
                 }

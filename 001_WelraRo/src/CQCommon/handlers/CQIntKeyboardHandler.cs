@@ -2,17 +2,28 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 
-namespace MiroVia {
-    class PlayerKeyboardHandler {
+namespace WelraRo.Handlers {
+    public class CQIntKeyboardHandler {
         private static readonly int KEY_REPEAT_THRESHOLD = 800;
 
         private Dictionary<Key, bool> keyStates;
 
+        // top row gives the standbys, the home row the GOs beneath them
+        private static readonly Dictionary<Key, CQKey> keyMap = new Dictionary<Key, CQKey> {
+            { Key.Q, CQKey.SB01 }, { Key.W, CQKey.SB02 }, { Key.E, CQKey.SB03 }, { Key.R, CQKey.SB04 }, { Key.T, CQKey.SB05 },
+            { Key.Y, CQKey.SB06 }, { Key.U, CQKey.SB07 }, { Key.I, CQKey.SB08 }, { Key.O, CQKey.SB09 }, { Key.P, CQKey.SB10 },
+            { Key.A, CQKey.GO01 }, { Key.S, CQKey.GO02 }, { Key.D, CQKey.GO03 }, { Key.F, CQKey.GO04 }, { Key.G, CQKey.GO05 },
+            { Key.H, CQKey.GO06 }, { Key.J, CQKey.GO07 }, { Key.K, CQKey.GO08 }, { Key.L, CQKey.GO09 }, { Key.Oem1, CQKey.GO10 },
+            { Key.Z, CQKey.TIMER_START }, { Key.X, CQKey.TIMER_RESET }
+        };
+
         private Key lastKeyPressed = Key.U;
         private DateTime lastKeyTime;
 
-        public PlayerKeyboardHandler () {
+        public CQIntKeyboardHandler () {
             keyStates = new Dictionary<Key, bool>();
+            keyStates.Add(Key.Z, false);
+            keyStates.Add(Key.X, false);
             keyStates.Add(Key.A, false);
             keyStates.Add(Key.S, false);
             keyStates.Add(Key.D, false);
@@ -41,6 +52,8 @@ namespace MiroVia {
         }
 
         public void Reset () {
+            keyStates[Key.Z] = false;
+            keyStates[Key.X] = false;
             keyStates[Key.Q] = false;
             keyStates[Key.W] = false;
             keyStates[Key.E] = false;
@@ -63,15 +76,15 @@ namespace MiroVia {
             keyStates[Key.Oem1] = false;
         }
 
-        public Key HandleKeyPress (KeyEventArgs e) {
+        public CQKey HandleKeyPress (KeyEventArgs e) {
             if (e.IsRepeat) {
-                return Key.None;
+                return CQKey.NONE;
             }
             if (!keyStates.ContainsKey(e.Key)) {
-                return Key.None; ;
+                return CQKey.NONE;
             }
             if (keyStates[e.Key]) {
-                return Key.None;
+                return CQKey.NONE;
             }
             keyStates[e.Key] = true;
 
@@ -79,12 +92,12 @@ namespace MiroVia {
             DateTime now = DateTime.UtcNow;
             if (e.Key == lastKeyPressed) {
                 if (now.Subtract(lastKeyTime).TotalMilliseconds < KEY_REPEAT_THRESHOLD) {
-                    return Key.None;
+                    return CQKey.NONE;
                 } 
             }
             lastKeyPressed = e.Key;
             lastKeyTime = now;
-            return e.Key;
+            return keyMap[e.Key];
         }
 
 
