@@ -18,15 +18,15 @@ namespace MiroVia {
                 restartData = GetRestartDataFoH();
             }
             // At Preshow, the file is often created with a cued event playing...this is not a cued restart condition
-            else if (errorState.CurrentSeqStartEvent.EventType == CQEventType.FOH_Event) {
+            else if (errorState.CurrentSeqStartEvent.EventType == CQEventType.START) {
                 restartData = GetRestartDataFoH();
-            } else if (errorState.CueingMode == CQCueingMode.NextCue) {
+            } else if (errorState.CueingMode == CQCueingMode.CUEING) {
                 restartData = GetRestartDataCueing(errorState);
-            } else if (errorState.CueingMode == CQCueingMode.PreviousStandby) {
+            } else if (errorState.CueingMode == CQCueingMode.STANDING_DOWN) {
                 restartData = GetRestartDataStandingDown(errorState);
-            } else if (errorState.CueingMode == CQCueingMode.Limbo) {
+            } else if (errorState.CueingMode == CQCueingMode.LIMBO) {
                 restartData = GetRestartDataLimbo(errorState);
-            } else if (errorState.CueingMode == CQCueingMode.StandingBy) {
+            } else if (errorState.CueingMode == CQCueingMode.STANDING_BY) {
                 restartData = GetRestartDataStandingBy(errorState);
             }
             ResetEvents(errorState.CurrentEvent, restartData);
@@ -47,7 +47,7 @@ namespace MiroVia {
             restartData.CurrentEvent = evt;
             restartData.RestartText = evt.RestartText;
             restartData.RestartTime = evt.RestartTime;
-            restartData.CueingMode = CQCueingMode.Starting;
+            restartData.CueingMode = CQCueingMode.STARTING;
             restartData.ClearStandbys = true;
             return restartData;
         }
@@ -57,7 +57,7 @@ namespace MiroVia {
                 CurrentEvent = errorState.CurrentSeqStartEvent,
                 RestartText = "Previous Standby",
                 RestartTime = errorState.CheckpointStandbyTime,
-                CueingMode = CQCueingMode.Limbo,
+                CueingMode = CQCueingMode.LIMBO,
                 ClearStandbys = true
             };
         }
@@ -72,7 +72,7 @@ namespace MiroVia {
                 restartData.RestartText = "From where you left off";
                 restartData.RestartTime = errorState.MediaTime;
             }
-            restartData.CueingMode = CQCueingMode.Limbo;
+            restartData.CueingMode = CQCueingMode.LIMBO;
             restartData.ClearStandbys = true;
             return restartData;
         }
@@ -82,7 +82,7 @@ namespace MiroVia {
                 CurrentEvent = errorState.CurrentSeqStartEvent,
                 RestartText = "Previous Standby",
                 RestartTime = errorState.CheckpointStandbyTime,
-                CueingMode = CQCueingMode.StandingBy,
+                CueingMode = CQCueingMode.STANDING_BY,
                 ClearStandbys = true
             };
         }
@@ -97,7 +97,7 @@ namespace MiroVia {
                 restartData.RestartText = "From where you left off";
                 restartData.RestartTime = errorState.MediaTime;
             }
-            restartData.CueingMode = CQCueingMode.Limbo;
+            restartData.CueingMode = CQCueingMode.LIMBO;
             restartData.ClearStandbys = true;
             return restartData;
         }

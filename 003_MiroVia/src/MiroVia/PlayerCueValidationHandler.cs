@@ -15,8 +15,8 @@ namespace MiroVia {
         #region RULES VALIDATION ------------------------------------------------------------
         public virtual CQCueingError ValidateStandby(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent, CQCueingMode cueingMode) {
             if (!CQGlobals.UK_CueLights) { return null; }
-            if (cueingMode == CQCueingMode.PreviousStandby) { return this.validateStandbyStandingDown(cueLight, currentEvent, currentSeqStartEvent); }
-            if (cueingMode == CQCueingMode.NextCue) { return this.validateStandbyCueing(cueLight, currentEvent, currentSeqStartEvent); }
+            if (cueingMode == CQCueingMode.STANDING_DOWN) { return this.validateStandbyStandingDown(cueLight, currentEvent, currentSeqStartEvent); }
+            if (cueingMode == CQCueingMode.CUEING) { return this.validateStandbyCueing(cueLight, currentEvent, currentSeqStartEvent); }
             return null;
         }
         public virtual CQCueingError ValidateGo(CueLight operatorLight, int mediaTime, CQEvent currentEvent, CQEvent currentSeqStartEvent, CQCueingMode cueingMode) {
@@ -24,45 +24,44 @@ namespace MiroVia {
             // For US effects shows
             if (!CQGlobals.UK_CueLights) {
                 if (currentEvent.getCueForOperator(operatorLight.CueLightName) == null) {
-                    return new CQCueingError(CQCueingErrorType.NoCue, operatorLight.CueLightName, currentEvent.DisplayString);
+                    return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, currentEvent.DisplayString);
                 }
                 return null;
             }
 
             // For UK theatre shows
-            if (cueingMode == CQCueingMode.PreviousStandby) {
-                return new CQCueingError(CQCueingErrorType.StandingDownMode, operatorLight.CueLightName, null);
+            if (cueingMode == CQCueingMode.STANDING_DOWN) {
+                return new CQCueingError(CQCueingErrorType.GO_DURING_STANDDOWN, operatorLight.CueLightName, null);
             }
             if (!operatorLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(operatorLight.CueLightName)) {
                 switch (cueingMode) {
-                    case CQCueingMode.StandingBy:
-                        return new CQCueingError(CQCueingErrorType.CannotStandby, operatorLight.CueLightName, currentEvent.DisplayString);
-                    case CQCueingMode.Starting:
-                        return new CQCueingError(CQCueingErrorType.CannotStartCueing, operatorLight.CueLightName, currentEvent.DisplayString);
-                    case CQCueingMode.NextCue:
-                        return new CQCueingError(CQCueingErrorType.CannotCue, operatorLight.CueLightName, currentEvent.DisplayString);
-                    case CQCueingMode.PreviousStandby:
-                        return new CQCueingError(CQCueingErrorType.CannotStandDown, operatorLight.CueLightName, currentEvent.DisplayString);
+                    case CQCueingMode.STANDING_BY:
+                        return new CQCueingError(CQCueingErrorType.GO_INVALID_NOTREADY_STANDING_BY, operatorLight.CueLightName, currentEvent.DisplayString);
+                    case CQCueingMode.STARTING:
+                        return new CQCueingError(CQCueingErrorType.GO_INVALID_NOTREADY_FOH, operatorLight.CueLightName, currentEvent.DisplayString);
+                    case CQCueingMode.CUEING:
+                        return new CQCueingError(CQCueingErrorType.GO_INVALID_NOTREADY_CUEING, operatorLight.CueLightName, currentEvent.DisplayString);
+                    case CQCueingMode.STANDING_DOWN:
+                        return new CQCueingError(CQCueingErrorType.GO_INVALID_NOT_READY_STANDDOWN, operatorLight.CueLightName, currentEvent.DisplayString);
                 }
             }
             CQCue cue = currentEvent.getCueForOperator(operatorLight.CueLightName);
             if (cue == null) {
-                return new CQCueingError(CQCueingErrorType.NoCue, operatorLight.CueLightName, currentEvent.DisplayString);
+                return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, currentEvent.DisplayString);
             }
             if (!operatorLight.IsReady()) {
-                return new CQCueingError(CQCueingErrorType.CueLightNotReady, operatorLight.CueLightName, currentEvent.DisplayString);
+                return new CQCueingError(CQCueingErrorType.OPERATOR_NOT_READY, operatorLight.CueLightName, currentEvent.DisplayString);
             }
-            if (cueingMode == CQCueingMode.StandingBy) {
+            if (cueingMode == CQCueingMode.STANDING_BY) {
                 return ValidateGoStandingBy(currentEvent, operatorLight, cue, mediaTime);
             }
-            if (cueingMode == CQCueingMode.Standing ||
-                cueingMode == CQCueingMode.Starting) {
+            if (cueingMode == CQCueingMode.STARTING) {
                 return ValidateGoStarting(currentEvent);
             }
-            if (cueingMode == CQCueingMode.NextCue) {
+            if (cueingMode == CQCueingMode.CUEING) {
                 return ValidateGoCueing(currentEvent, operatorLight, cue, mediaTime);
             }
-            return new CQCueingError(CQCueingErrorType.NoCue, operatorLight.CueLightName, currentEvent.DisplayString);
+            return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, currentEvent.DisplayString);
         }
 
         private CQCueingError validateStandbyStandingDown(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent) {
@@ -70,7 +69,7 @@ namespace MiroVia {
             if (!cueLight.IsOff()) {
                 return null;
             } else {
-                return new CQCueingError(CQCueingErrorType.StandbyWhileStandingDown, cueLight.CueLightName, currentEvent.DisplayString);
+                return new CQCueingError(CQCueingErrorType.STANDBY_DURING_STANDDOWN, cueLight.CueLightName, currentEvent.DisplayString);
             }
         }
         private CQCueingError validateStandbyCueing(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent) {
@@ -83,21 +82,21 @@ namespace MiroVia {
 
         private CQCueingError validateStandbyCueingStopShowOnError(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent) {
             if (!cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) {
-                return new CQCueingError(CQCueingErrorType.StandbyCueingActive, cueLight.CueLightName, currentEvent.DisplayString);
+                return new CQCueingError(CQCueingErrorType.STANDBY_NEW_OPERATOR_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.DisplayString);
             } else if (cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) {
                 return null;
             }
-            return new CQCueingError(CQCueingErrorType.DoubleStandby, cueLight.CueLightName, currentEvent.DisplayString);
+            return new CQCueingError(CQCueingErrorType.STANDBY_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.DisplayString);
         }
         private CQCueingError validateStandbyCueingContinueShowOnError(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent) {
             if (!cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) {
-                return new CQCueingError(CQCueingErrorType.StandbyCueingActive, cueLight.CueLightName, currentEvent.DisplayString);
+                return new CQCueingError(CQCueingErrorType.STANDBY_NEW_OPERATOR_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.DisplayString);
             } else if (!cueLight.IsReady() && currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) {
                 return null;
             } else if (cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) {
                 return null;
             }
-            return new CQCueingError(CQCueingErrorType.DoubleStandby, cueLight.CueLightName, currentEvent.DisplayString);
+            return new CQCueingError(CQCueingErrorType.STANDBY_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.DisplayString);
         }
 
         private CQCueingError ValidateGoStarting(CQEvent startEvent) {
@@ -107,8 +106,8 @@ namespace MiroVia {
         private CQCueingError ValidateGoStandingBy(CQEvent seqStartEvent, CueLight operatorLight, CQCue cue, int mediaTime) {
             CQCueingError cgs_error = checkGoStandbys(seqStartEvent);
             if (cgs_error != null) { return cgs_error; }
-            if (cue == null) { return new CQCueingError(CQCueingErrorType.NoCue, operatorLight.CueLightName, seqStartEvent.DisplayString); }
-            if (cue.IsComplete) { return new CQCueingError(CQCueingErrorType.OperatorCompleted, cue.CueName); }
+            if (cue == null) { return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, seqStartEvent.DisplayString); }
+            if (cue.IsComplete) { return new CQCueingError(CQCueingErrorType.CUE_TWICE, cue.CueName); }
             return checkGoMediaTime(seqStartEvent, operatorLight, mediaTime, cue);
         }
         private CQCueingError ValidateGoCueing(CQEvent cueEvent, CueLight operatorLight, CQCue cue, int mediaTime) {
@@ -116,8 +115,8 @@ namespace MiroVia {
             CQLogger.Debug("Validate go cueing " + cue.DebugString);
             CQLogger.Debug("Validate go cueing " + mediaTime.ToString());
 
-            if (cue == null) { return new CQCueingError(CQCueingErrorType.NoCue, operatorLight.CueLightName, cueEvent.DisplayString); }
-            if (cue.IsComplete) { return new CQCueingError(CQCueingErrorType.OperatorCompleted, cue.CueName); }
+            if (cue == null) { return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, cueEvent.DisplayString); }
+            if (cue.IsComplete) { return new CQCueingError(CQCueingErrorType.CUE_TWICE, cue.CueName); }
             return checkGoMediaTime(cueEvent, operatorLight, mediaTime, cue);
         }
 
@@ -125,7 +124,7 @@ namespace MiroVia {
         private CQCueingError checkGoMediaTime(CQEvent cueEvent, CueLight operatorLight, int mediaTime, CQCue nextCue) {
             int diff = mediaTime - cueEvent.ScheduledTime;
             if (diff < 0 && diff < (cueEvent.CalculatedEarlyThreshold * -1)) {
-                return new CQCueingError(CQCueingErrorType.MediaTimeNotReady, nextCue.CueName);
+                return new CQCueingError(CQCueingErrorType.CUE_TOO_EARLY, nextCue.CueName);
             }
             return null;
         }
@@ -143,7 +142,7 @@ namespace MiroVia {
                 }
             }
             if (!ready) {
-                return new CQCueingError(CQCueingErrorType.NotAllStandbyReady, notReady);
+                return new CQCueingError(CQCueingErrorType.MISSING_STANDBYS, notReady);
             }
             return null;
         }

@@ -70,7 +70,8 @@ namespace MiroVia.ShowReport {
         }
 
         private void PrintShowReport () {
-            (htmlBrowser.Document as mshtml.IHTMLDocument2).execCommand("Print", true, null);
+            dynamic document = htmlBrowser.Document;
+            document.execCommand("Print", true, null);
         }
 
         private void BtnSave_Click (object sender, RoutedEventArgs e) {

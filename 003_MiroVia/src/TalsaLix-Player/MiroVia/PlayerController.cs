@@ -163,9 +163,9 @@ namespace MiroVia
         private void FohTimer_Tick(object sender, EventArgs e)
         {
             fohTimer.Stop();
-            if (CueingMode == CQCueingMode.StartCueIncomplete)
+            if (CueingMode == CQCueingMode.STARTING)
             {
-                HandleOperatorError(new CQCueingError(CQCueingErrorType.GoCompleteTimeout, StartEvent.getIncompleteOperators()));
+                HandleOperatorError(new CQCueingError(CQCueingErrorType.START_TIMEOUT, StartEvent.getIncompleteOperators()));
             }
         }
 
@@ -246,7 +246,7 @@ namespace MiroVia
         protected virtual void HandleStopEvent()
         {
             videoController.PauseVideo();
-            CueingMode = CQCueingMode.ShowFinished;
+            CueingMode = CQCueingMode.FINISHED;
             DisplayShowEndDialog();
         }
         public void HandleVideoPositionEvent(int pos)
@@ -261,14 +261,14 @@ namespace MiroVia
             }
             switch (markerEvent.EventType)
             {
-                case CQEventType.Go:
+                case CQEventType.CHECKPOINT:
                     break;
-                case CQEventType.Stop:
+                case CQEventType.STOP:
                     HandleStopEvent();
                     break;
-                case CQEventType.Start:
+                case CQEventType.START:
                     break;
-                case CQEventType.Cue:
+                case CQEventType.CUE:
                     if (markerEvent.isComplete())
                     {
                         return;// Already completed
@@ -283,7 +283,7 @@ namespace MiroVia
         }
         private void HandleMissedCue(CQEvent evt)
         {
-            var cueError = new CQCueingError(CQCueingErrorType.GoCompleteTimeout, evt.getIncompleteOperators());
+            var cueError = new CQCueingError(CQCueingErrorType.MISSED_CUE, evt.getIncompleteOperators());
 
             // If we are in Cue With Show Stops mode, then video is continually playing and it is the user's
             // responsibility to detect the missed cue and set a show stop (we may want to automate that in the future)
@@ -313,7 +313,7 @@ namespace MiroVia
                 HandleOperatorErrorStopShow(cueError);
             }
             // Depending on cueing mode and primary/seconday Cueing mode, it's either a continue or checkpoint
-            else if ((CueingMode == CQCueingMode.PrimaryCueingStandby) || (CueingMode == CQCueingMode.StartCueIncomplete))
+            else if (CueingMode == CQCueingMode.STARTING)
             {
                 HandleOperatorErrorStopShow(cueError);
             }
@@ -359,7 +359,7 @@ namespace MiroVia
         }
         public virtual void RestartShow(CQRestartData restart)
         {
-            if (restart.CurrentEvent.EventType == CQEventType.Start)
+            if (restart.CurrentEvent.EventType == CQEventType.START)
             {
                 RestartShowFromFoH(restart);
             }
@@ -372,7 +372,7 @@ namespace MiroVia
         protected void RestartShowFromFoH(CQRestartData restart)
         {
             CuePointer = 0;
-            CueingMode = CQCueingMode.PrimaryCueingStandby;
+            CueingMode = CQCueingMode.STARTING;
             CurrentEvent = restart.CurrentEvent;
             CueLights.ClearAllLights();
             if (KeyboardHandler !=  null) { KeyboardHandler.Reset(); }
@@ -388,7 +388,7 @@ namespace MiroVia
             CueingMode = restart.CueingMode;
             KeyboardHandler.Reset();
             int lateThreshold = currentEvent.ScheduledTime + currentEvent.CalculatedLateThreshold;                   
-            videoController.SetNextVideoMarker(currentEvent, CQVideoMarkerType.Standby, lateThreshold);
+            videoController.SetNextVideoMarker(currentEvent, CQVideoMarkerType.EVENTLATE, lateThreshold);
             videoController.PlayVideo();
          }
         void FrontOfHouseClearance()
@@ -401,38 +401,38 @@ namespace MiroVia
                 CQModalDialog fohclearanceDialog = new CQModalDialog(FohClearanceDialogConfig);
                 fohclearanceDialog.ShowDialog();
             }
-            CueingMode = CQCueingMode.PrimaryCueingStandby;
+            CueingMode = CQCueingMode.STARTING;
         }
 
         private void SetCueComplete(CQCue cue, int mediaTime, CQEvent cueEvent, CueLight operatorLight)
         {
-            cue.setComplete(mediaTime, CQCueResult.Success);
+            cue.setComplete(mediaTime, CQCueResult.ON_TIME);
             operatorLight.SetGo();
             if (!cueEvent.isComplete())
             {
-                if (CueingMode == CQCueingMode.PrimaryCueingStandby)
+                if (CueingMode == CQCueingMode.STARTING)
                 {
-                    CueingMode = CQCueingMode.StartCueIncomplete;
+                    CueingMode = CQCueingMode.STARTING;
                     fohTimer.Start();
                 }
                 return;
             }
             videoController.ClearNextVideoMarker();// Clear the timeout event for this command.
-            if (cueEvent.EventType == CQEventType.Start)
+            if (cueEvent.EventType == CQEventType.START)
             {
                 ShowReportData.SetShowUpTime();
-                CueingMode = CQCueingMode.PartSequenceComplete;
+                CueingMode = CQCueingMode.CUEING;
                 videoController.PlayVideo();
                 Audience.Fade();
             }
             if (cueEvent.IsSequenceEnd)
             {
-                CueingMode = CQCueingMode.CheckPointResetStandbyWait;
+                CueingMode = CQCueingMode.STANDING_DOWN;
                 PreviousSequenceEnd = cueEvent;
             }
             else if (cueEvent.IsSequenceStart)
             {
-                CueingMode = CQCueingMode.PartSequenceComplete;
+                CueingMode = CQCueingMode.CUEING;
 
             }
             AdvanceEvent();
@@ -440,7 +440,7 @@ namespace MiroVia
         public CQEvent GetNextEvent()
         {
             var tempEvent = Show.Events.ElementAt(CuePointer);
-            if (tempEvent.EventType == CQEventType.Stop)
+            if (tempEvent.EventType == CQEventType.STOP)
             {
                 return tempEvent;
             }
@@ -457,10 +457,10 @@ namespace MiroVia
         {
             CurrentEvent = GetNextEvent();
             if (CurrentEvent == null) { return; }
-            if (CurrentEvent.EventType == CQEventType.Stop)
+            if (CurrentEvent.EventType == CQEventType.STOP)
             {
-                CueingMode = CQCueingMode.LastEventStandbyWait;
-                videoController.SetNextVideoMarker(CurrentEvent, CQVideoMarkerType.Go, CurrentEvent.ScheduledTime);
+                CueingMode = CQCueingMode.FINISHING;
+                videoController.SetNextVideoMarker(CurrentEvent, CQVideoMarkerType.STOP, CurrentEvent.ScheduledTime);
             }
             else // We push the video until the event is complete
             {
@@ -469,7 +469,7 @@ namespace MiroVia
                     CurrentSeqStartEvent = CurrentEvent;
                 }
                 int lateThreshold = currentEvent.ScheduledTime + currentEvent.CalculatedLateThreshold;
-                videoController.SetNextVideoMarker(CurrentEvent, CQVideoMarkerType.Standby, lateThreshold);
+                videoController.SetNextVideoMarker(CurrentEvent, CQVideoMarkerType.EVENTLATE, lateThreshold);
             }
         }
         public int CalculateCheckpointStandbyTime()
@@ -490,8 +490,8 @@ namespace MiroVia
         }
         public virtual void HandleStandby(CueLight cueLight)
         {
-            if ((cueingMode == CQCueingMode.LastEventStandbyWait) ||
-               (cueingMode == CQCueingMode.ShowFinished))
+            if ((cueingMode == CQCueingMode.FINISHING) ||
+               (cueingMode == CQCueingMode.FINISHED))
             {
                 return; // We ignore late standbys already dealt with
             }
@@ -518,14 +518,14 @@ namespace MiroVia
             }
             Application.Current.Dispatcher.Invoke(() => { cueLight.SetStandby(); });
 
-            if (CueingMode == CQCueingMode.CheckPointResetStandbyPossible) // "Cue Showfile CueWithStops" PlayerManual Fig2)
+            if (CueingMode == CQCueingMode.LIMBO) // "Cue Showfile CueWithStops" PlayerManual Fig2)
             {
                 CheckpointStandbyTime = CalculateCheckpointStandbyTime();
-                CueingMode = CQCueingMode.CheckPointResetStandbyFinalCheck;
+                CueingMode = CQCueingMode.STANDING_BY;
             }
-            else if ((CueingMode == CQCueingMode.CheckPointResetStandbyWait) && CueLights.AllOff())// "Cue Showfile CueWithStops" PlayerManual Fig1)
+            else if ((CueingMode == CQCueingMode.STANDING_DOWN) && CueLights.AllOff())// "Cue Showfile CueWithStops" PlayerManual Fig1)
             {
-                CueingMode = CQCueingMode.CheckPointResetStandbyPossible;
+                CueingMode = CQCueingMode.LIMBO;
             }
         }
         void HandleStandbyContinueShowOnError(CueLight cueLight)
@@ -537,13 +537,13 @@ namespace MiroVia
             }
             Application.Current.Dispatcher.Invoke(() => { cueLight.SetStandby(); });
 
-            if (CueingMode == CQCueingMode.CheckPointResetStandbyPossible)
+            if (CueingMode == CQCueingMode.LIMBO)
             {
-                CueingMode = CQCueingMode.CheckPointResetStandbyFinalCheck;
+                CueingMode = CQCueingMode.STANDING_BY;
             }
-            else if ((CueingMode == CQCueingMode.CheckPointResetStandbyWait) && CueLights.AllOff())
+            else if ((CueingMode == CQCueingMode.STANDING_DOWN) && CueLights.AllOff())
             {
-                CueingMode = CQCueingMode.CheckPointResetStandbyPossible;
+                CueingMode = CQCueingMode.LIMBO;
             }
         }
         public void HandleNotifyStandby(CueLight cueLight)
@@ -556,8 +556,8 @@ namespace MiroVia
                 return; // comms bouncing causes a few spurious go events
             }
             CQCueingMode CurrentCueingMode = CueingMode;
-            if ((CurrentCueingMode == CQCueingMode.LastEventStandbyWait) ||
-                (CurrentCueingMode == CQCueingMode.ShowFinished))
+            if ((CurrentCueingMode == CQCueingMode.FINISHING) ||
+                (CurrentCueingMode == CQCueingMode.FINISHED))
             {
                 return; // We ignore late standbys already dealt with
             }
@@ -600,7 +600,7 @@ namespace MiroVia
         public void HandleMediaEnded()
         {
             videoController.PauseVideo();
-            CueingMode = CQCueingMode.ShowFinished;
+            CueingMode = CQCueingMode.FINISHED;
             DisplayShowEndDialog();
         }
         public void HandleVideoTimerTick() { }
@@ -622,16 +622,16 @@ namespace MiroVia
         public virtual void HandleKeyPress(KeyEventArgs e)
         {
             CQKey key = KeyboardHandler.HandleKeyPress(e);
-            if (key == CQKey.NULL_FUNCTION_KEY)
+            if (key == CQKey.NONE)
             {
                 return;
             }
-            if (key == CQKey.START_TIMER)
+            if (key == CQKey.TIMER_START)
             {
                 Timer.Start();
                 return;
             }
-            if (key == CQKey.STOP_TIMER)
+            if (key == CQKey.TIMER_RESET)
             {
                 Timer.Stop();
                 Timer.Reset();

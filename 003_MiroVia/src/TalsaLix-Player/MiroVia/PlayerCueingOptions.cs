@@ -1,7 +1,6 @@
 using WelraRo.Components;
 using WelraRo;
 using WelraRo.Cues;
-using WelraRo.StateMachine;
 using System.Windows;
 
 namespace MiroVia
