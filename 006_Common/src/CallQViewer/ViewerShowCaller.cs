@@ -234,7 +234,7 @@ namespace CallQViewer
         {
             CQLogger.Debug("Prepare for go "+evt.DebugString );
 
-            if (evt.EventType == CQEventType.GO_CUE)
+            if (evt.EventType == CQEventType.START)
             {
                 SpeakPrepareForGo(evt, SPEECH_DEFAULT_RATE);
                 return;
@@ -373,7 +373,7 @@ namespace CallQViewer
 
         private void HandleGoStartSpeechComplete()
         {
-            if (currentEvent.EventType == CQEventType.GO_CUE)
+            if (currentEvent.EventType == CQEventType.START)
             {
                 GoGo(currentEvent);
             }
@@ -396,7 +396,7 @@ namespace CallQViewer
         {
             if(++currentStandbyPointer >= currentStandbyEvent.Standbys.Count) {
                 viewerController.NotifyStandbysComplete();
-                videoController.SetNextVideoMarker(currentEvent, CQVideoMarkerType.PREPAREFORGO, this.CalculateGoStartTime(currentEvent));
+                videoController.SetNextVideoMarker(currentEvent, CQVideoMarkerType.GOSTART, this.CalculateGoStartTime(currentEvent));
                 return;
             }
             CQStandby standby = currentStandbyEvent.Standbys[currentStandbyPointer];
@@ -405,20 +405,20 @@ namespace CallQViewer
 
         public void NotifyNextEvent(CQEvent evt) {
             currentEvent = evt;
-            if (evt.EventType == CQEventType.GO_CUE)
+            if (evt.EventType == CQEventType.START)
             {
                 return;
             }
             if (evt.IsSequenceStart)      {
-                videoController.SetNextVideoMarker(evt, CQVideoMarkerType.STANDBY, this.CalculateStandbyStartTime(evt));
+                videoController.SetNextVideoMarker(evt, CQVideoMarkerType.CALLSTANDBYS, this.CalculateStandbyStartTime(evt));
             }
-                      else if (evt.EventType == CQEventType.STANDALONE)
+                      else if (evt.EventType == CQEventType.STOP)
             {
                 videoController.SetNextVideoMarker(evt, CQVideoMarkerType.GOSTART, evt.ScheduledTime);
             } 
             else 
             {
-                videoController.SetNextVideoMarker(evt, CQVideoMarkerType.PREPAREFORGO, this.CalculateGoStartTime(evt));
+                videoController.SetNextVideoMarker(evt, CQVideoMarkerType.GOSTART, this.CalculateGoStartTime(evt));
             }
         }
 

@@ -3,7 +3,7 @@ using WelraRo.Handlers;
 
 namespace CallQViewer
 {
-    class ViewerCueLightHandler : CQCueLightHandler
+    class ViewerCueLightHandler : CQCueLightEventHandler
     {
         private ViewerController controller;
 
@@ -12,17 +12,17 @@ namespace CallQViewer
             controller = viewerController;
         }
 
-        public override void HandleGo(CueLight cueLight)
+        public void HandleGo(CueLight cueLight)
         {
             controller.HandleGo(cueLight);
         }
 
-        public override void HandleNotifyStandby(CueLight cueLight)
+        public void HandleNotifyStandby(CueLight cueLight)
         {
             controller.HandleNotifyStandby(cueLight);
         }
 
-        public override void HandleStandby(CueLight cueLight)
+        public void HandleStandby(CueLight cueLight)
         {
             controller.HandleStandby(cueLight);
         }
