@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 
 using WelraRo;
 using WelraRo.Cues;
-using WelraRo.Enumerations;
+using WelraRo.Components;
 
 namespace CallQEditor
 {
@@ -36,24 +36,24 @@ namespace CallQEditor
             {
                 switch (value)
                 {
-                    case CQOperatorMode.edit:                        
+                    case CQOperatorMode.RECORDING:                        
                         DeselectAll();
                         IsActive = false;
                         break;
 
-                    case CQOperatorMode.live:
+                    case CQOperatorMode.PLAYBACK:
                         IsActive = false;
                         break;
 
-                    case CQOperatorMode.view:
+                    case CQOperatorMode.PAUSED_PLAYBACK:
                         IsActive = false;
                         break;
 
-                    case CQOperatorMode.engineer:
+                    case CQOperatorMode.PAUSED_RECORD:
                         IsActive = false;
                         break;
 
-                    case CQOperatorMode.preview:
+                    case CQOperatorMode.STOPPED:
                         IsActive = true;
                         break;
                 }
@@ -110,7 +110,7 @@ namespace CallQEditor
             if (nextEvent == null) { nextIsStandby = true; }
             else
             {
-                if (nextEvent.EventType == CQEventType.standby) { nextIsStandby = true; }
+                if (nextEvent.EventType == CQEventType.STOP) { nextIsStandby = true; }
             }
                 
 
@@ -140,9 +140,9 @@ namespace CallQEditor
 
 
             // Standby events have no edit-options.
-            if (evt.EventType == CQEventType.standby)
+            if (evt.EventType == CQEventType.STOP)
             {
-                editItem.Visibility = Visibility.Collapsed;
+                editItem.Visibility = Visibility.Visible;
                 deleteItem.Visibility = Visibility.Collapsed;
                 insertBeforeItem.Visibility = Visibility.Collapsed;
                 insertAfterItem.Visibility = Visibility.Collapsed;
@@ -152,7 +152,7 @@ namespace CallQEditor
 
 
             // Cues have no edit-options (for now)
-            if (evt.EventType == CQEventType.cue)
+            if (evt.EventType == CQEventType.CHECKPOINT)
             {
                 editItem.Visibility = Visibility.Collapsed;
                 deleteItem.Visibility = Visibility.Collapsed;

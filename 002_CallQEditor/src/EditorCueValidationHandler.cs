@@ -14,13 +14,13 @@ namespace CallQEditor
         {
             switch(cueingMode)
             {
-                case CQCueingMode.StandingDown:
+                case CQCueingMode.STANDING_DOWN:
                     return ValidateStandbyStandingDown(cueLight, currentEvent);
 
-                    case CQCueingMode.Cueing: 
+                    case CQCueingMode.CUEING: 
                     return ValidateStandbyCueing(cueLight, currentEvent, currentSeqStartEvent);
 
-                    case CQCueingMode.Paused:
+                    case CQCueingMode.STOPPED:
                     return null;
 
                     default:
@@ -34,7 +34,7 @@ namespace CallQEditor
         {
             if (!operatorLight.IsReady())
             {
-                return new CQCueingError(CQCueingErrorType.CouldNotGo, operatorLight.CueLightName, currentEvent.ToString());
+                return new CQCueingError(CQCueingErrorType.OPERATOR_NOT_READY, operatorLight.CueLightName, currentEvent.ToString());
             }
             
             return null;
@@ -44,7 +44,7 @@ namespace CallQEditor
         {
             if (cueLight.IsOff())
             {
-                return new CQCueingError(CQCueingErrorType.NotStandingByForOperator, cueLight.CueLightName, currentEvent.ToString());
+                return new CQCueingError(CQCueingErrorType.STANDBY_DURING_STANDDOWN, cueLight.CueLightName, currentEvent.ToString());
             }
 
             return null;
@@ -54,13 +54,13 @@ namespace CallQEditor
         {
             if(cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) { return null;  }
 
-            return new CQCueingError(CQCueingErrorType.CouldNotStandby, cueLight.CueLightName, currentEvent.ToString());
+            return new CQCueingError(CQCueingErrorType.STANDBY_NEW_OPERATOR_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.ToString());
         }
 
         private CQCueingError checkGoMediaTime(CQEvent cueEvent, CueLight operatorLight, int mediaTime, CQCue nextCue)
         {
             var schedDiff = mediaTime - cueEvent.ScheduledTime;
-            if(schedDiff < 0 && schedDiff < cueEvent.CalculatedEarlyThreshold * -1) { return new CQCueingError(CQCueingErrorType.ImpreciseCueEarly, nextCue.CueName); }                        
+            if(schedDiff < 0 && schedDiff < cueEvent.CalculatedEarlyThreshold * -1) { return new CQCueingError(CQCueingErrorType.CUE_TOO_EARLY, nextCue.CueName); }                        
             return null;
         }
     }

@@ -102,7 +102,7 @@ namespace CallQEditor
             if (rowNo >= CurrentShow.Events.Count) return;
 
             OriginalEvent = CurrentShow.Events[rowNo];
-            if (OriginalEvent.EventType == CQEventType.Stop)
+            if (OriginalEvent.EventType == CQEventType.STOP)
             {
                 EditStopEvent(rowNo);
             }
@@ -172,8 +172,8 @@ namespace CallQEditor
         private void UpdateCues()
         {
             CQEvent tempEvent = WorkingCopyEvent;
-            if (tempEvent.EventType != CQEventType.Preshow &&
-                tempEvent.EventType != CQEventType.Cue)
+            if (tempEvent.EventType != CQEventType.START &&
+                tempEvent.EventType != CQEventType.CUE)
             {
                 return;
             }
@@ -247,7 +247,7 @@ namespace CallQEditor
         {
             if (!cueLight.IsConfigured) return;
 
-            if (cueLight.goState == CueLightState.GO_ON)
+            if (cueLight.goState == CueLightState.GO)
             {
                 HandleGoOff(cueLight);
             }

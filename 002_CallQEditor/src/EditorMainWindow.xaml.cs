@@ -4,6 +4,7 @@ using System.Windows.Input;
 using WelraRo;
 using WelraRo.Handlers;
 using WelraRo.Dialogs;
+using WelraRo.Components;
 using System.ComponentModel;
 
 /*--- ========================================================================================== ---
@@ -101,18 +102,18 @@ namespace CallQEditor
         public void HandleKeyPress(KeyEventArgs e)
         {
             CQKey key = KeyboardHandler.HandleKeyPress(e);
-            if (key == CQKey.NO_KEY)
+            if (key == CQKey.NONE)
             {
                 return;
             }
 
-            if (key == CQKey.TimerStart)
+            if (key == CQKey.TIMER_START)
             {
                 timerDisplay.Start();
                 return;
             }
 
-            if (key == CQKey.TimerStop)
+            if (key == CQKey.TIMER_RESET)
             {
                 timerDisplay.Stop();
                 timerDisplay.Reset();

@@ -51,16 +51,16 @@ namespace CallQEditor
             {
                 switch (value)
                 {
-                    case CQOperatorMode.SelectShow:
+                    case CQOperatorMode.PAUSED_PLAYBACK:
                         IsActive = false;
                         return;
-                    case CQOperatorMode.ViewShow:
+                    case CQOperatorMode.PLAYBACK:
                         IsActive = false;
                         return;
-                    case CQOperatorMode.EditShow:
+                    case CQOperatorMode.STOPPED:
                         IsActive = true;
                         return;
-                    case CQOperatorMode.Error:
+                    case CQOperatorMode.PAUSED_RECORD:
                         IsActive = false;
                         return;
                     default:

@@ -12,7 +12,7 @@ namespace WelraRo.Components
         public ClickAction clickAction;
 
         public string LabelText { get; set; }
-        public string ButtonText { get; set; }
+        public string ButtonText { get { return TextButton.Content as string; } set { TextButton.Content = value; } }
         public string ButtonFontSize { get; set; }
         public string OnColour { get; set; }
 

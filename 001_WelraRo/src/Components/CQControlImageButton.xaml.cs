@@ -33,7 +33,7 @@ namespace WelraRo.Components
             }
         }
 
-        public string LabelText { get; set; }
+        public string LabelText { get { return ControlLabel.Content as string; } set { ControlLabel.Content = value; } }
         public string OnButtonSource
         {
             set {

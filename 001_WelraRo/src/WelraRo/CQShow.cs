@@ -856,7 +856,6 @@ namespace WelraRo
            clone.ShowProperties = ShowProperties.Clone();
            clone.CueLightsConfig = CueLightsConfig.Clone();
            clone.EventsConfig = EventsConfig.Clone();
-           clone.showRefactoring = showRefactoring;
 
            return clone;
 

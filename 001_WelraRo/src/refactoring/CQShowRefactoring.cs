@@ -88,7 +88,7 @@ namespace WelraRo
             // next, remove any other stop events in the show
             for (int i = Events.Count - 2; i > 0; i--)  // use backward loop because of deletion
             {
-                if (Events[0].EventType == WelraRo.Cues.CQEventType.STOP)
+                if (Events[i].EventType == WelraRo.Cues.CQEventType.STOP)
                     Events.RemoveAt(i);
             }
         }

@@ -113,6 +113,7 @@ namespace CallQEditor
                 return;
             }
 
+            ShowSaved = true;
             CQModalDialog dlg = new CQModalDialog(showSavedDialogConfig);
             dlg.ShowDialog();
 

@@ -32,7 +32,7 @@ namespace CallQEditor
         public void EditEvent(CQEvent evt, int rowNo)
         {
             /* Can only edit the Stop Event */
-            if (evt.EventType != CQEventType.StopEvent)
+            if (evt.EventType != CQEventType.STOP)
             {
                 return;
             }

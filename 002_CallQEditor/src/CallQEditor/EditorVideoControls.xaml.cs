@@ -55,30 +55,30 @@ namespace CallQEditor
             {
                 switch (value)
                 {
-                    case CQOperatorMode.notDefined:
+                    case CQOperatorMode.PAUSED_PLAYBACK:
                         {
                             IsActive = false;
                             break;
                         }
 
-                    case CQOperatorMode.configureHardware:
+                    case CQOperatorMode.PAUSED_RECORD:
                         {
                             IsActive = false;
                             break;
                         }
-                    case CQOperatorMode.executingShow:
-                        {
-                            IsActive = false;
-                            break;
-                        }
-
-                    case CQOperatorMode.stopEventPending:
+                    case CQOperatorMode.PLAYBACK:
                         {
                             IsActive = false;
                             break;
                         }
 
-                    case CQOperatorMode.editingShow:
+                    case CQOperatorMode.RECORDING:
+                        {
+                            IsActive = false;
+                            break;
+                        }
+
+                    case CQOperatorMode.STOPPED:
                         {
                             IsActive = true;
                             break;

@@ -21,7 +21,7 @@ namespace CallQEditor
 
             evt.EventDescription = txtDescription.Text;
 
-            if (evt.EventType == CQEventType.Undefined)
+            if (evt.EventType == CQEventType.STOP)
                 return;
    
             CQLogger.Debug(string.Format("Early Selected == {0} {1}", ComboEarlyThreshold.SelectedIndex, ComboEarlyThreshold.Text));
@@ -41,8 +41,8 @@ namespace CallQEditor
         {
             CQLogger.Debug("SetWindowFromEvent");
   
-            ComboEarlyThreshold.IsEnabled = (evt.EventType != CQEventType.Undefined);
-            ComboLateThreshold.IsEnabled = (evt.EventType != CQEventType.Undefined);
+            ComboEarlyThreshold.IsEnabled = (evt.EventType != CQEventType.STOP);
+            ComboLateThreshold.IsEnabled = (evt.EventType != CQEventType.STOP);
 
             ComboEarlyThreshold.SelectedIndex = GetIndexForEarlyThreshold(evt);
             ComboLateThreshold.SelectedIndex = GetIndexForLateThreshold(evt);

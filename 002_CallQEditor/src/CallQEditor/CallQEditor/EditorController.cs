@@ -94,16 +94,16 @@ namespace CallQEditor
                         CueLights.IsActive = false;
                         SetMessageText("Press 'STOP' to end playback");
                         break;
-                    case CQOperatorMode.EDITING:
+                    case CQOperatorMode.STOPPED:
                         CueLights.IsActive = true;
                         SetMessageText("Press 'REC' to start recording the show, or PLAY to watch show");
                         VideoController.ClearNextVideoMarker();
                         break;
-                    case CQOperatorMode.PLAYBACK_PAUSED:
+                    case CQOperatorMode.PAUSED_PLAYBACK:
                         CueLights.IsActive = false;
                         SetMessageText("Press 'PLAY' or 'PAUSE' to resume playback");
                         break;
-                    case CQOperatorMode.RECORDING_PAUSED:
+                    case CQOperatorMode.PAUSED_RECORD:
                         CueLights.IsActive = false;
                         SetMessageText("Press 'RECORD' or 'PAUSE' to resume recording");
                         break;
@@ -204,7 +204,7 @@ namespace CallQEditor
 
             VideoController.SetVideoSource(new Uri(show.PathToVideoFile));
 
-            OperatorMode = CQOperatorMode.EDITING;
+            OperatorMode = CQOperatorMode.STOPPED;
 
             PlayVideo();
         }
@@ -236,7 +236,7 @@ namespace CallQEditor
 
             switch (CueingMode)
             {
-                case CQCueingMode.CLEARANCE_FRONT_OF_HOUSE:
+                case CQCueingMode.FOH_CLEARANCE:
                     StandbyFohClearance(cueLight);
                     break;
                 case CQCueingMode.STARTING:
@@ -633,7 +633,7 @@ namespace CallQEditor
 
             nextEvent.IsSequenceStart = false;
             evt.IsSequenceEnd = false;
-            evt.Standbys.Clear();
+            nextEvent.Standbys.Clear();
 
             CQEvent nextEventSeqStart = evt.sequenceStartEvent;
             Show.RefactorSequence(nextEventSeqStart);
@@ -703,13 +703,13 @@ namespace CallQEditor
         {
             switch (videoMarker.MarkerType)
             {
-                case CQVideoMarkerType.GO_START:
+                case CQVideoMarkerType.GOSTART:
                     HandleGoStartVideoMarker(videoMarker.VideoEvent);
                     break;
-                case CQVideoMarkerType.GO_END:
+                case CQVideoMarkerType.GOGO:
                     HandleGoEndVideoMarker(videoMarker.VideoEvent);
                     break;
-                case CQVideoMarkerType.END:
+                case CQVideoMarkerType.STOP:
                     HandleStopVideoMarker();
                     break;
                 default:
@@ -728,7 +728,7 @@ namespace CallQEditor
 
             CueLights.SetSteadyGos(evt);
 
-            SetupNextVideoMarker(evt, CQVideoMarkerType.GO_END);
+            SetupNextVideoMarker(evt, CQVideoMarkerType.GOGO);
         }
 
         private void HandleGoEndVideoMarker(CQEvent evt)
@@ -754,11 +754,11 @@ namespace CallQEditor
 
             if (CurrentEvent.EventType == CQEventType.STOP)
             {
-                SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.END);
+                SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.STOP);
             }
             else
             {
-                SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.GO_START);
+                SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.GOSTART);
             }
         }
 
@@ -778,7 +778,7 @@ namespace CallQEditor
 
         private void HandleStopVideoMarker()
         {
-            OperatorMode = CQOperatorMode.EDITING;
+            OperatorMode = CQOperatorMode.STOPPED;
 
             CQModalDialog dialog = new CQModalDialog(endOfShowDialogConfig);
             dialog.ShowDialog();
@@ -807,7 +807,7 @@ namespace CallQEditor
                 SetUpdatesPending(true);
             }
 
-            OperatorMode = CQOperatorMode.EDITING;
+            OperatorMode = CQOperatorMode.STOPPED;
         }
 
         private void HandleMediaEndedRecording()
@@ -1150,7 +1150,11 @@ namespace CallQEditor
         {
             if (!ShowChecker.CheckShow(Show)) return;
 
-            if (OperatorMode == CQOperatorMode.PLAYBACK_PAUSED) OperatorMode = CQOperatorMode.PLAYBACK;
+            if (OperatorMode == CQOperatorMode.PAUSED_PLAYBACK)
+            {
+                OperatorMode = CQOperatorMode.PLAYBACK;
+                return;
+            }
 
             if (!File.Exists(Show.FullPathToVideo))
             {
@@ -1194,7 +1198,7 @@ namespace CallQEditor
             CueGrid.SelectEvent(CurrentEvent);
 
             VideoController.SetVideoPosition(CurrentEvent.ScheduledTime);
-            SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.GO_END);
+            SetupNextVideoMarker(CurrentEvent, CQVideoMarkerType.GOGO);
             OperatorMode = CQOperatorMode.PLAYBACK;
         }
 
@@ -1223,11 +1227,11 @@ namespace CallQEditor
 
             if (afterPositionEvent.EventType == CQEventType.STOP)
             {
-                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.END);
+                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.STOP);
             }
             else
             {
-                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.GO_START);
+                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.GOSTART);
             }
 
             OperatorMode = CQOperatorMode.PLAYBACK;
@@ -1245,11 +1249,11 @@ namespace CallQEditor
 
             if (afterPositionEvent.EventType == CQEventType.STOP)
             {
-                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.END);
+                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.STOP);
             }
             else
             {
-                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.GO_START);
+                SetupNextVideoMarker(afterPositionEvent, CQVideoMarkerType.GOSTART);
             }
 
             OperatorMode = CQOperatorMode.PLAYBACK;
@@ -1268,7 +1272,7 @@ namespace CallQEditor
 
             CueLights.SetSteadyGos(evt);
 
-            SetupNextVideoMarker(evt, CQVideoMarkerType.GO_END);
+            SetupNextVideoMarker(evt, CQVideoMarkerType.GOGO);
 
             OperatorMode = CQOperatorMode.PLAYBACK;
         }
@@ -1279,19 +1283,16 @@ namespace CallQEditor
 
             switch (markerType)
             {
-                case CQVideoMarkerType.UNSET_MARKER:
+                case CQVideoMarkerType.GOSTART:
                     scheduledTime = evt.ScheduledTime;
                     break;
-                case CQVideoMarkerType.GO_START:
+                case CQVideoMarkerType.CALLSTANDBYS:
                     scheduledTime = evt.ScheduledTime;
                     break;
-                case CQVideoMarkerType.STANDBY:
-                    scheduledTime = evt.ScheduledTime;
-                    break;
-                case CQVideoMarkerType.GO_END:
+                case CQVideoMarkerType.GOGO:
                     scheduledTime = evt.ScheduledTime + CQGlobals.GO_TIMER_DELAY;
                     break;
-                case CQVideoMarkerType.END:
+                case CQVideoMarkerType.STOP:
                     scheduledTime = evt.ScheduledTime;
                     break;
                 default:
@@ -1309,15 +1310,15 @@ namespace CallQEditor
             switch (OperatorMode)
             {
                 case CQOperatorMode.RECORDING:
-                    OperatorMode = CQOperatorMode.RECORDING_PAUSED;
+                    OperatorMode = CQOperatorMode.PAUSED_RECORD;
                     break;
                 case CQOperatorMode.PLAYBACK:
-                    OperatorMode = CQOperatorMode.PLAYBACK_PAUSED;
+                    OperatorMode = CQOperatorMode.PAUSED_PLAYBACK;
                     break;
-                case CQOperatorMode.PLAYBACK_PAUSED:
+                case CQOperatorMode.PAUSED_PLAYBACK:
                     OperatorMode = CQOperatorMode.PLAYBACK;
                     break;
-                case CQOperatorMode.RECORDING_PAUSED:
+                case CQOperatorMode.PAUSED_RECORD:
                     OperatorMode = CQOperatorMode.RECORDING;
                     PlayVideo();
                     break;
@@ -1348,7 +1349,7 @@ namespace CallQEditor
                 return;
             }
 
-            if (OperatorMode == CQOperatorMode.RECORDING_PAUSED)
+            if (OperatorMode == CQOperatorMode.PAUSED_RECORD)
             {
                 OperatorMode = CQOperatorMode.RECORDING;
                 PlayVideo();
@@ -1468,7 +1469,7 @@ namespace CallQEditor
             VideoController.SetVideoPosition(firstEvent.ScheduledTime);
 
             CueLights.ClearAllLights();
-            CueingMode = CQCueingMode.CLEARANCE_FRONT_OF_HOUSE;
+            CueingMode = CQCueingMode.FOH_CLEARANCE;
             OperatorMode = CQOperatorMode.RECORDING;
         }
 
@@ -1483,15 +1484,15 @@ namespace CallQEditor
                     SetStoppedRecording();
                     break;
                 case CQOperatorMode.PLAYBACK:
-                    OperatorMode = CQOperatorMode.EDITING;
+                    OperatorMode = CQOperatorMode.STOPPED;
                     break;
-                case CQOperatorMode.PLAYBACK_PAUSED:
-                    OperatorMode = CQOperatorMode.EDITING;
+                case CQOperatorMode.PAUSED_PLAYBACK:
+                    OperatorMode = CQOperatorMode.STOPPED;
                     break;
-                case CQOperatorMode.RECORDING_PAUSED:
-                    OperatorMode = CQOperatorMode.EDITING;
+                case CQOperatorMode.PAUSED_RECORD:
+                    OperatorMode = CQOperatorMode.STOPPED;
                     break;
-                case CQOperatorMode.EDITING:
+                case CQOperatorMode.STOPPED:
                 default:
                     break;
             }
@@ -1501,7 +1502,7 @@ namespace CallQEditor
         {
             CQLogger.Debug("Setting stopped recording");
 
-            OperatorMode = CQOperatorMode.EDITING;
+            OperatorMode = CQOperatorMode.STOPPED;
 
             if (Show.Events.Count == 1 && Show.Events[0].OperatorCues.Count == 0)
             {
@@ -1615,6 +1616,7 @@ namespace CallQEditor
         {
             EditorShowSaver saver = new EditorShowSaver(MainWindow);
             saver.SaveShow(Show);
+            if (!saver.ShowSaved) return;
             SetUpdatesPending(false);
 
             if (saver.ContinueEditingAfterSave)
@@ -1670,7 +1672,6 @@ namespace CallQEditor
 
             SetUpdatesPending(true);
 
-            Show.EventsConfig = editor.ShowEvents;
             CueGrid.CueGridInit(Show, this);
             CueGrid.Refresh();
         }

@@ -35,7 +35,7 @@ namespace CallQEditor
             {
                 switch (value)
                 {
-                    case CQOperatorMode.Starting:
+                    case CQOperatorMode.RECORDING:
                         RecordButton.SetOn();
                         PlayButton.SetOff();
                         PauseButton.SetOff();
@@ -45,7 +45,7 @@ namespace CallQEditor
                         PauseButton.IsEnabled = true;
                         StopButton.IsEnabled = true;
                         break;
-                    case CQOperatorMode.Operator:
+                    case CQOperatorMode.PLAYBACK:
                         RecordButton.SetOff();
                         PlayButton.SetOn();
                         PauseButton.SetOff();
@@ -55,7 +55,7 @@ namespace CallQEditor
                         PauseButton.IsEnabled = true;
                         StopButton.IsEnabled = true;
                         break;
-                    case CQOperatorMode.OperatorPaused:
+                    case CQOperatorMode.PAUSED_PLAYBACK:
                         RecordButton.SetOff();
                         PlayButton.SetOn();
                         PauseButton.SetOn();
@@ -65,7 +65,7 @@ namespace CallQEditor
                         PauseButton.IsEnabled = true;
                         StopButton.IsEnabled = false;
                         break;
-                    case CQOperatorMode.OperatorRecord_:
+                    case CQOperatorMode.PAUSED_RECORD:
                         RecordButton.SetOn();
                         PlayButton.SetOff();
                         PauseButton.SetOn();
@@ -75,7 +75,7 @@ namespace CallQEditor
                         PauseButton.IsEnabled = true;
                         StopButton.IsEnabled = false;
                         break;
-                    case CQOperatorMode.Edit:
+                    case CQOperatorMode.STOPPED:
                         RecordButton.SetOff();
                         PlayButton.SetOff();
                         PauseButton.SetOff();

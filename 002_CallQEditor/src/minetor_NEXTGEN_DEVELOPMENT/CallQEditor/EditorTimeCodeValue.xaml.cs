@@ -14,6 +14,13 @@ namespace CallQEditor
         public EditorTimeCodeValue()
         {
             InitializeComponent();
+            for (int i = 0; i < 60; i++)
+            {
+                if (i < 24) ComboHH.Items.Add(i.ToString("D2"));
+                ComboMM.Items.Add(i.ToString("D2"));
+                ComboSS.Items.Add(i.ToString("D2"));
+                if (i >= 1 && i <= 30) FrameNo.Items.Add(i.ToString("D2"));
+            }
         }
 
         private void NumericOnly(object sender, TextCompositionEventArgs e)
