@@ -119,7 +119,7 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
                    archive = CreateZip(destFilePath);
                    if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 20, "Copying Show File", 1)) return;
                    Thread.Sleep(sleepMillis);
-                   AddFileToZip(show.PathToShowFile, "cqshow.callq", archive);
+                   AddFileToZip(show.PathToShowFile, CQGlobals.ShowFilename, archive);
                    if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 30, "Copying Show Info", 1)) return;
                    Thread.Sleep(sleepMillis);
                    AddFileToZip(show.PathToShowInfoFile ?? "", CQGlobals.ShowInfoFilename, archive);

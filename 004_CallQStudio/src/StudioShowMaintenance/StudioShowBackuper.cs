@@ -150,7 +150,7 @@ namespace CallQStudio
                     return;
                 }
                 Thread.Sleep(sleepLength);
-                AddFileToZip(show.PathToShowFile, "cqshow.callq", archive);
+                AddFileToZip(show.PathToShowFile, CQGlobals.ShowFilename, archive);
                 
                 if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 30, "Copying Show Info", 1))
                 {

@@ -129,7 +129,7 @@ namespace MelbeNix
             importer.ImportTrainerShow();
         }
 
-        public ObservableCollection<CQShowDef> ListOfCQShows => trainerShowList.CallQShowList;
+        public ObservableCollection<CQShowDef> ListOfCQShows => trainerShowList.TalsaLixShowList;
 
         private void CueImportedShow(CQShowDef showDef)
         {
@@ -228,11 +228,11 @@ namespace MelbeNix
             if (!WindowResponsive)
                 return;
 
-            if (showDef.ShowType == CQShowType.ImportedShow)
+            if (showDef.ShowType == CQShowType.TRAINER_IMPORTED_SHOW)
             {
                 CueImportedShow(showDef);
             }
-            if (showDef.ShowType == CQShowType.CQShow)
+            if (showDef.ShowType == CQShowType.TRAINER_CALLQ_SHOW)
             {
                 CueCallQShow(showDef as TrainerCQShowDef);
             }
@@ -540,13 +540,13 @@ namespace MelbeNix
         private void OpenDisplayPromptCopy(TrainerCQShowDef show)
         {
             String fpath = show.PathToShowData + "/" + CQGlobals.ShowPromptCopyDispFilename;
-            Process.Start(fpath);
+            Process.Start(new ProcessStartInfo(fpath) { UseShellExecute = true });
         }
 
         private void OpenPromptCopy(TrainerCQShowDef show)
         {
             String fpath = show.PathToShowData + "/" + CQGlobals.ShowPromptCopyFilename;
-            Process.Start(fpath);
+            Process.Start(new ProcessStartInfo(fpath) { UseShellExecute = true });
         }
 
         private void SaveDisplayPromptCopy(TrainerCQShowDef show)
@@ -592,7 +592,7 @@ namespace MelbeNix
         private void Help_Click(object sender, RoutedEventArgs e)
         {
             String fileName = CQGlobals.TalsaLixAppBaseDir + "/Help Files/MelbeNixUserGuide.pdf";
-            Process.Start(fileName);
+            Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
         }
 
         internal void About_Click()
@@ -627,7 +627,7 @@ namespace MelbeNix
                 return;
             }
 
-            Process.Start(fpath);
+            Process.Start(new ProcessStartInfo(fpath) { UseShellExecute = true });
         }
 
         private void MainWindow_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

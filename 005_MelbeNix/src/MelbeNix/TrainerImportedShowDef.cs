@@ -60,7 +60,7 @@ namespace MelbeNix
 		override
 		public CQShowType ShowType
 		{
-			get { return CQShowType.TrainerImported; }
+			get { return CQShowType.TRAINER_IMPORTED_SHOW; }
 		}
 
 		override

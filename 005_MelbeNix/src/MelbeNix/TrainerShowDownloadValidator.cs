@@ -46,10 +46,10 @@ namespace MelbeNix
 				String entryName = entry.Name;
                 numberOfFiles++;
 
-                if (entryName.Equals("cqshow.callq"))				
+                if (entryName.Equals(CQGlobals.ShowFilename))				
 					foundShowFile = true;				
 
-				if (entryName.Equals("cqshowdetails.callq"))				
+				if (entryName.Equals(CQGlobals.ShowDetailsFilename))				
 					foundTrainerDetailsFile = true;
 
                 if (entryName.Equals("cqpromptcopy.pdf"))

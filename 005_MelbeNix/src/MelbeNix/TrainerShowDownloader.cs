@@ -26,7 +26,7 @@ namespace MelbeNix
 		//
 		private TrainerCQShowDef showDef;
 		private WebClient webClient;
-		private TrainerShowDownloaderProgressWindow progressWindow;
+		private CQShowOperationProgressWindow progressWindow;
 		private string localDownloadFile;
 
 		CQModalDialogConfig errorDialogConfig;
@@ -78,7 +78,7 @@ namespace MelbeNix
 
 		private void RunDownload()
 		{
-			progressWindow = new TrainerShowDownloaderProgressWindow(showDef.ShowName, OwningWindow);
+			progressWindow = new CQShowOperationProgressWindow(showDef.ShowName, OwningWindow);
 			progressWindow.Show();
 
 			OwningWindow.WindowResponsive = false;

@@ -81,9 +81,9 @@ namespace MelbeNix
 
         public override string PathToShowData { get { return CQGlobals.TrainerCQShowsDataPath + "\\" + InstallDirectory; } }
 
-        public override string PathToThumbnail { get { return "/CallQResources;Component/Images/" + ThumbnailName; } }
+        public override string PathToThumbnail { get { return "/TalsaLixResources;Component/Images/" + ThumbnailName; } }
 
-        public override CQShowType ShowType { get { return CQShowType.Trainer; } }
+        public override CQShowType ShowType { get { return CQShowType.TRAINER_CALLQ_SHOW; } }
 
         public override string ShowStatus
         {

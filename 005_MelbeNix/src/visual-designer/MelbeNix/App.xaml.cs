@@ -18,7 +18,7 @@ namespace MelbeNix
 
         private void App_Startup(object sender, StartupEventArgs e)
         {
-            CQGlobals.TALSALIX_PRODUCT = CQProduct.Trainer;
+            CQGlobals.TALSALIX_PRODUCT = CQProduct.TRAINER;
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
             activator = new CQActivator(this);
             try

@@ -34,6 +34,10 @@ namespace MelbeNix
 
             string importedShowsPath = CQGlobals.TrainerImportedShowsDataPath;
             DirectoryInfo importedShowsDir = new DirectoryInfo(importedShowsPath);
+            if (!importedShowsDir.Exists)
+            {
+                return;
+            }
             foreach (DirectoryInfo showDir in importedShowsDir.GetDirectories())
             {
                 string showDirName = showDir.Name;
