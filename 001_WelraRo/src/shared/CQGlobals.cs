@@ -187,7 +187,7 @@ namespace WelraRo
 
 		public static readonly string StudioDataPath = TalsaLixDataPath + "\\cqs";
 		public static readonly string StudioExportPath = StudioDataPath + "\\tmp";
-		public static readonly string StudioProjectDataPath = StudioDataPath + "\\projects";
+		public static string StudioProjectDataPath = StudioDataPath + "\\projects";
      
 		static public readonly int DEFAULT_EARLY_THRESHOLD = 2000;
 		static public readonly int DEFAULT_LATE_THRESHOLD = 2000;

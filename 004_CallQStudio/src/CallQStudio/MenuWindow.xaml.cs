@@ -431,7 +431,7 @@ namespace CallQStudio
                 exceptionDlg.ShowDialog();
                 return;
             }
-            Process.Start(licenceFile);
+            Process.Start(new ProcessStartInfo(licenceFile) { UseShellExecute = true });
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace CallQStudio
         public void CreateShow()
         {
             show = new CQShow();
-            show.ShowType = CQShowType.StudioProjectManagementShow;
+            show.ShowType = CQShowType.STUDIO_SHOW;
 
             //These editor settings are based on the few needed for a project based show
             EditorShowConfigWindow window = new EditorShowConfigWindow(show);
