@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 
 using WelraRo;
 using WelraRo.Cues;
-using WelraRo.Components;
 
 namespace CallQEditor
 {

@@ -32,6 +32,12 @@ namespace MelbeNix
             menuWindow.DisplayShowInfo(ShowDef);
         }
 
+        private void AboutShow_Click(object sender, RoutedEventArgs e)
+        {
+            if (menuWindow == null) return;
+            menuWindow.AboutShow_Click(sender, e);
+        }
+
         private void BtnUninstall_Click(object sender, RoutedEventArgs e)
         {
             if (menuWindow == null) return;
@@ -43,6 +49,7 @@ namespace MelbeNix
             ShowDef = showDef;
             this.SetBtnUninstallVisibility(showDef);
             this.SetMoreInfoVisibility(showDef);
+            BtnAbout.Visibility = showDef is TrainerCQShowDef ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void SetBtnUninstallVisibility(CQShowDef showDef)
