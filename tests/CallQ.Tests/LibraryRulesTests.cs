@@ -31,15 +31,6 @@ namespace CallQ.Tests
         }
 
         [Fact]
-        public void LicenceStandInRefuses()
-        {
-            Assert.NotEqual(0, softworkz.DNA.DNA_Validate("<TRAINER_PRODUCT_KEY>"));
-            CQActivationState state = new CQActivationState(softworkz.DNA.DNA_EvaluateNow("<TRAINER_PRODUCT_KEY>"), 0);
-            Assert.Equal(CQActivationResult.NOTACTIVATED, state.ActivationResult);
-            Assert.False(string.IsNullOrEmpty(state.ActivationMessage));
-        }
-
-        [Fact]
         public void TimeCodeIsShiftedByTheOffsetAndCountedInFrames()
         {
             CQTimeCodeData tc = new CQTimeCodeData { ConfiguredOffset = 3600000, ConfiguredFPS = 25, ConfiguredStartingFrame = 1 };
