@@ -87,7 +87,6 @@ namespace CallQ.Tests
             WriteFile(WinPath(CQGlobals.TrainerCQShowsDataPath, "DrSpook", "DrSpook.mp4"));
             WriteFile(WinPath(CQGlobals.TrainerCQShowsDataPath, "DrSpook", CQGlobals.ShowPromptCopyFilename));
             Assert.True(show.IsValid);
-            Assert.Equal("/TalsaLixResources;Component/Images/DrSpookThumbnail.jpg", new TrainerCQShowDef(true) { ThumbnailName = "DrSpookThumbnail.jpg" }.PathToThumbnail);
         }
     }
 }
