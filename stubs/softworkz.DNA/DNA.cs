@@ -8,11 +8,9 @@ namespace softworkz
         public const int ERR_NOT_ACTIVATED = 3;
         public const int ERR_NO_LICENCE_SERVER = 5;
 
-        static string cdmPathName = "";
-
+        // There is no licence store to point at: the path is not kept.
         public static void DNA_SetCDMPathName(string pathName)
         {
-            cdmPathName = pathName ?? "";
         }
 
         public static int DNA_Validate(string productKey)

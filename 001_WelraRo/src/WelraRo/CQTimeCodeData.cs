@@ -31,11 +31,7 @@ namespace WelraRo
 
         public int DisplayedFrameNumber
         {
-            get
-            {
-                int fps = ConfiguredFPS > 0 ? ConfiguredFPS : 24;
-                return ConfiguredStartingFrame + (DisplayedMilliseconds % 1000) * fps / 1000;
-            }
+            get { return ConfiguredStartingFrame + (DisplayedMilliseconds % 1000) * ConfiguredFPS / 1000; }
         }
     }
 }
