@@ -294,7 +294,6 @@ namespace CallQViewer
                     cueNumber++;
                 }
             }
-            viewerController.NotifyEventComplete();
         }
 
         void synthesizer_StateChanged(object sender, StateChangedEventArgs e)
@@ -331,6 +330,7 @@ namespace CallQViewer
                     HandleGoStartSpeechComplete();
                     break;
                 case CQSpeechCommand.GOGO:
+                    HandleGoGoSpeechComplete();
                     break;
             }         
         }
@@ -385,6 +385,7 @@ namespace CallQViewer
 
         private void HandleGoGoSpeechComplete()
         {
+            viewerController.NotifyEventComplete();
         }
 
         private void SetMarkerForGo()
