@@ -393,7 +393,7 @@ namespace MelbeNix
             catch (Exception ex)
             {
                 CQLogger.ApplicationException(ex);
-                new CQModalDialog(this, "Error Initiating Download", ex.Message, "Continue");
+                new CQModalDialog(this, "Error Initiating Download", ex.Message, "Continue").ShowDialog();
                 return;
             }
         }
