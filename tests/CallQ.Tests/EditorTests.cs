@@ -37,6 +37,17 @@ namespace CallQ.Tests
         }
 
         [Fact]
+        public void NextCueNumberCountsTheOpeningEventsCues()
+        {
+            CQShow show = new CQShow { ShowName = "Recorded" };
+            show.Events[0].OperatorCues.Add(new CQCue("Sound", 1, 0));
+            show.Events.Add(Cue(10000, "LX", 2, true, true));
+
+            Assert.Equal(2, show.GetNextCueNumber("Sound"));
+            Assert.Equal(3, show.GetNextCueNumber("LX"));
+        }
+
+        [Fact]
         public void UndoGivesBackTheShowBeforeTheLastChange()
         {
             CQShow show = BuildShow();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Xml;
 using WelraRo;
 using WelraRo.Components;
 using WelraRo.Cues;
@@ -28,6 +29,8 @@ namespace CallQ.Tests
             show.CueingModeConcurrentStandbys = true;
             show.CueLightsConfig.AddCueLightConfig(new CueLightConfig("2", "Sound", "Blake"));
             show.CueLightsConfig.AddCueLightConfig(new CueLightConfig("1", "LX", "Alex"));
+            show.Events[0].OperatorCues.Add(new CQCue("Sound", 1, 0));
+            show.Events[0].Standbys.Add(new CQStandby("Sound"));
 
             CQEvent cue = new CQEvent(10000, CQEventType.CUE) { IsSequenceStart = true, IsSequenceEnd = true, EventDescription = "Blackout" };
             cue.OperatorCues.Add(new CQCue("LX", 5, 1));
@@ -54,6 +57,7 @@ namespace CallQ.Tests
             Assert.Equal(new[] { "Alex", "Blake" }, loaded.CueLightsConfig.CueLightConfigs.Select(c => c.OperatorName));
 
             Assert.Equal(new[] { CQEventType.START, CQEventType.CUE, CQEventType.STOP }, loaded.Events.Select(e => e.EventType));
+            Assert.Equal(new[] { "Sound" }, loaded.Events[0].Standbys.Select(s => s.CueLightName));
             CQEvent loadedCue = loaded.Events[1];
             Assert.Equal(10000, loadedCue.ScheduledTime);
             Assert.Equal("Blackout", loadedCue.EventDescription);
@@ -61,6 +65,25 @@ namespace CallQ.Tests
             Assert.Equal(new[] { "LX", "Sound" }, loadedCue.Standbys.Select(s => s.CueLightName));
             Assert.Equal("5point1", loadedCue.getStandbyForOperator("LX").FirstCue);
             Assert.Same(loadedCue, loaded.Events[1].sequenceStartEvent);
+        }
+
+        [Fact]
+        public void AShowFileWithoutThresholdsLoadsTheDefaults()
+        {
+            CQShow show = new CQShow();
+            show.ShowName = "No Thresholds";
+            show.PathToShowData = TestSupport.NewFolder();
+            show.SaveShow();
+            XmlDocument xml = CQXmlUtils.ReadEncodedXml(show.PathToShowFile);
+            XmlElement properties = (XmlElement)xml.GetElementsByTagName("showProperties").Item(0);
+            properties.RemoveAttribute("earlyThreshold");
+            properties.RemoveAttribute("lateThreshold");
+            CQXmlUtils.WriteEncodedXml(xml, show.PathToShowFile);
+
+            CQShow loaded = new CQShow(new TestShowDef(show.ShowName, show.PathToShowData));
+
+            Assert.Equal(2000, loaded.CalculatedEarlyThreshold);
+            Assert.Equal(2000, loaded.CalculatedLateThreshold);
         }
 
         [Fact]

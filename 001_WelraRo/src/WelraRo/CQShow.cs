@@ -754,7 +754,7 @@ namespace WelraRo
             while (i-- > 0)
             {
                 CQEvent evt = Events[i];
-                if ((evt.EventType == CQEventType.CUE) || (evt.EventType == CQEventType.CUE && evt.IsSequenceStart))
+                if ((evt.EventType == CQEventType.CUE) || (evt.EventType == CQEventType.START))
                 {
                     CQCue cue = evt.getCueForOperator(cueLightName);
                     if (cue != null)
@@ -851,6 +851,7 @@ namespace WelraRo
            clone.ShowName = (String) ShowName.Clone();
            clone.ShowType = ShowType;
            clone.VideoUpdated = VideoUpdated;
+           clone.VideoLength = VideoLength;
 
            clone.pathToShowData = pathToShowData;
            clone.ShowProperties = ShowProperties.Clone();

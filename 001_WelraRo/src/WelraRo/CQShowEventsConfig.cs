@@ -82,7 +82,7 @@ namespace WelraRo
 
             foreach (CQEvent e in EventList)
             {
-                if (e.IsSequenceStart || e.EventType == CQEventType.NEW_CUE)                 // STOP events are neither sequence start, nor sequence end, so the start of a sequence is also taken as where a new cue starts 
+                if (e.IsSequenceStart || e.EventType == CQEventType.START)                 // STOP events are neither sequence start, nor sequence end, so the start of a sequence is also taken as where a new cue starts 
                 {
                     Sequences.Add(new CQSequence(seqNo, e, GetSequenceEnd(e)));
                     seqNo++;
@@ -149,7 +149,7 @@ namespace WelraRo
             /// Initial Standbys setting, with no Last cues filled in
             foreach (CQEvent evt in EventList)
             {
-                if (evt.IsSequenceStart || evt.EventType == CQEventType.NEW_CUE)
+                if (evt.IsSequenceStart || evt.EventType == CQEventType.START)
                 {
                     sequenceFirstEvent = evt;
 
@@ -160,7 +160,7 @@ namespace WelraRo
                         seqOperatorNames.Add(standby);
                     }
                 }
-                if (evt.EventType == CQEventType.CUE || evt.EventType == CQEventType.NEW_CUE)
+                if (evt.EventType == CQEventType.CUE || evt.EventType == CQEventType.START)
                 {
                     foreach (CQCue cue in evt.OperatorCues)
                     {
@@ -196,7 +196,7 @@ namespace WelraRo
             /// Create backreferences to the sequence start event
             foreach (CQEvent evt in EventList)
             {
-                if (evt.IsSequenceStart || evt.EventType == CQEventType.NEW_CUE)
+                if (evt.IsSequenceStart || evt.EventType == CQEventType.START)
                 {
                     sequenceFirstEvent = evt;
                     evt.sequenceStartEvent = sequenceFirstEvent;
@@ -212,7 +212,7 @@ namespace WelraRo
             {
                 if (evt.EventType == CQEventType.STOP) { return; }
 
-                if (evt.IsSequenceStart || evt.EventType == CQEventType.NEW_CUE)
+                if (evt.IsSequenceStart || evt.EventType == CQEventType.START)
                 {
                     sequenceFirstEvent = evt;
                 }

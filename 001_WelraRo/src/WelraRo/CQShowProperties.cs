@@ -11,8 +11,8 @@ namespace WelraRo
         public CQShowProperties()
         {
             TimeCode = new CQTimeCodeData();
-            ShowEarlyThreshold = CQGlobals.DEFAULT_EARLY_THRESHOLD;
-            ShowLateThreshold = CQGlobals.DEFAULT_LATE_THRESHOLD;
+            ShowEarlyThreshold = CQGlobals.DEFAULT_EARLY_THRESHOLD / 1000;
+            ShowLateThreshold = CQGlobals.DEFAULT_LATE_THRESHOLD / 1000;
 
             ShowSubSecondEarlyThreshold = -1;
             ShowSubSecondLateThreshold = -1;
@@ -80,12 +80,12 @@ namespace WelraRo
 
             if (ShowEarlyThreshold <= 0)
             {
-                ShowEarlyThreshold = CQGlobals.DEFAULT_EARLY_THRESHOLD;
+                ShowEarlyThreshold = CQGlobals.DEFAULT_EARLY_THRESHOLD / 1000;
             }
 
             if (ShowLateThreshold <= 0 )
             {
-                ShowLateThreshold = CQGlobals.DEFAULT_LATE_THRESHOLD;
+                ShowLateThreshold = CQGlobals.DEFAULT_LATE_THRESHOLD / 1000;
             }
 
 

@@ -131,6 +131,7 @@ namespace CallQEditor
             /* Give previous operation two seconds to clear file locks  */
             Thread.Sleep(2000);
 
+            System.IO.File.Delete(Show.PathToShowData + "/" + CQGlobals.ShowThumbnailFilename);
             EditorThumbnailSaver.SaveThumbnail(Show);
 
         }

@@ -1,4 +1,4 @@
 namespace WelraRo.Cues
 {
-    public enum CQEventType { START, CUE, CHECKPOINT, STOP, NEW_CUE };
+    public enum CQEventType { START, CUE, CHECKPOINT, STOP };
 }

@@ -428,6 +428,7 @@ namespace CallQEditor
             CQCue cue = CreateCue(cueLight);
             CurrentEvent.AddOperatorCue(cue);
             CurrentEvent.ScheduledTime = videoPosition;
+            LastCueAddedTime = videoPosition;
             CueGrid.ScrollToEnd();
 
             CueingMode = CQCueingMode.CUEING;
