@@ -134,5 +134,47 @@ namespace CallQ.Tests
             Assert.False(inserted.IsSequenceStart);
             Assert.Equal(CQEventType.STOP, show.LastEvent.EventType);
         }
+
+        [Fact]
+        public void RefactorShowStartsTheSequenceAfterAnEndAndDropsStaleEnds()
+        {
+            CQShow show = new CQShow { ShowName = "Ends" };
+            show.Events.Add(Cue(10000, "LX", 1, false, true));
+            show.Events.Add(Cue(12000, "Sound", 1, false, false));
+            show.Events.Add(Cue(20000, "Fly", 1, false, true));
+            CQEvent emptied = new CQEvent(25000, CQEventType.CUE) { IsSequenceStart = true };
+            emptied.Standbys.Add(new CQStandby("Fly"));
+            show.Events.Add(emptied);
+            show.Events.Add(new CQEvent(40000, CQEventType.STOP));
+            show.RefactorShow();
+
+            Assert.False(show.Events[1].IsSequenceStart);
+            Assert.True(show.Events[2].IsSequenceStart);
+            Assert.Equal(new[] { "Sound1", "Fly1" }, Standbys(show.Events[2]));
+            Assert.False(emptied.IsSequenceStart);
+            Assert.False(show.Events[3].IsSequenceEnd);
+        }
+
+        [Fact]
+        public void RefactorSequenceStopsAtTheLastEventOfAShowWithoutAStop()
+        {
+            CQShow show = new CQShow { ShowName = "No Stop" };
+            show.Events.Add(Cue(10000, "LX", 1, true, false));
+            show.RefactorSequence(show.Events[1]);
+
+            Assert.Equal(new[] { "LX1" }, Standbys(show.Events[1]));
+        }
+
+        [Fact]
+        public void RenamingAnOperatorRenamesTheOpeningStandby()
+        {
+            CQShow show = new CQShow { ShowName = "Renamed" };
+            show.Events[0].IsSequenceStart = false;
+            show.Events[0].OperatorCues.Add(new CQCue("LX", 1, 0));
+            show.Events[0].Standbys.Add(new CQStandby("LX"));
+            show.EventsConfig.RenameOperator("LX", "Lights");
+
+            Assert.Equal("Lights", show.Events[0].Standbys[0].CueLightName);
+        }
     }
 }

@@ -19,6 +19,9 @@ namespace CallQ.Tests
             show.PathToShowData = TestSupport.NewFolder();
             show.ShowType = CQShowType.STUDIO_SHOW;
             show.ShowDescription = "Act one";
+            show.ShowProperties.ShowCredits = "Sam";
+            show.ShowProperties.ShowDate = "1 Jan 2026";
+            show.ShowProperties.DirectoryName = "RoundTrip";
             show.ShowLanguage = "es";
             show.ShowEarlyThreshold = 3;
             show.ShowSubSecondLateThreshold = 500;
@@ -44,6 +47,9 @@ namespace CallQ.Tests
             CQShow loaded = new CQShow(new TestShowDef(show.ShowName, show.PathToShowData));
 
             Assert.Equal("Act one", loaded.ShowDescription);
+            Assert.Equal("Sam", loaded.ShowProperties.ShowCredits);
+            Assert.Equal("1 Jan 2026", loaded.ShowProperties.ShowDate);
+            Assert.Equal("RoundTrip", loaded.ShowProperties.DirectoryName);
             Assert.Equal("es", loaded.ShowLanguage);
             Assert.Equal(3000, loaded.CalculatedEarlyThreshold);
             Assert.Equal(500, loaded.CalculatedLateThreshold);

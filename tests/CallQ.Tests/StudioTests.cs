@@ -31,7 +31,7 @@ namespace CallQ.Tests
             StudioShowDef show = Assert.IsType<StudioShowDef>(Assert.Single(list.ListOfShows()));
             Assert.Same(list.ShowList, list.ListOfShows());
             Assert.Equal("Hamlet", show.ShowName);
-            Assert.Equal("A show", show.ShowDescription);
+            Assert.Equal("A show # in one act", show.ShowDescription);
             Assert.Equal(CQShowType.STUDIO_SHOW, show.ShowType);
             Assert.Equal(WinPath(projects, "Hamlet"), show.PathToShowData);
         }

@@ -52,7 +52,7 @@ namespace CallQ.Tests
         public static string ShowInfoText(string showName)
         {
             string dir = NewFolder();
-            new WelraRo.CQShowInfo(showName, "Sam", "1 Jan 2026", "A show").SaveShowInfo(dir);
+            new WelraRo.CQShowInfo(showName, "Sam", "1 Jan 2026", "A show # in one act").SaveShowInfo(dir);
             return File.ReadAllText(WinPath(dir, WelraRo.CQGlobals.ShowInfoFilename));
         }
 

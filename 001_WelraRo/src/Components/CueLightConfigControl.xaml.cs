@@ -47,6 +47,7 @@ namespace WelraRo.Components
             {
                 cueLightConfig = value;
                 this.txtCueLightName.Text = cueLightConfig.CueLightName;
+                this.comboOperator.SelectedValue = cueLightConfig.OperatorName;
 
             }
         }

@@ -2,7 +2,7 @@ namespace WelraRo
 {
     public class CQCredit
     {
-        private string CreditName { get; set; }
-        private string CreditValue { get; set; }
+        public string CreditName { get; set; }
+        public string CreditValue { get; set; }
     }
 }

@@ -259,6 +259,12 @@ namespace WelraRo
                 CQEvent evt = EventList[i++];
                 seqConfig.AddEvent(evt.Clone());
             }
+            foreach (CQEvent evt in seqConfig.EventList)
+            {
+                if (evt.sequenceStartEvent != null && EventList.Contains(evt.sequenceStartEvent))
+                    evt.sequenceStartEvent = seqConfig.EventList[EventList.IndexOf(evt.sequenceStartEvent)];
+            }
+            seqConfig.PopulateSequences();
             return seqConfig; 
         }
 
@@ -287,7 +293,7 @@ namespace WelraRo
                     
                 }
 
-                if (evt.IsSequenceStart)                                     /// Standbys are only applicable at first event of a sequence
+                if (evt.IsSequenceStart || evt.EventType == CQEventType.START)   /// Standbys are only applicable at first event of a sequence
                 {
                     foreach (CQStandby standby in evt.Standbys)
                     {

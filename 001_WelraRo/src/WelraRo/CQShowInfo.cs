@@ -30,7 +30,7 @@ namespace WelraRo
 
         public CQShowInfo(string showInfoString)
         {
-            string[] items = showInfoString.Split('#');
+            string[] items = showInfoString.Split('#', 6);
             if (items.Length < 5)
             {
                 isValid = false;

@@ -100,6 +100,9 @@ namespace WelraRo
             XmlNode showProperties = xmlDoc.CreateElement("showProperties");
 
             CQXmlUtils.AddAttribute(xmlDoc, showProperties, "showDescription", ShowDescription);
+            CQXmlUtils.AddAttribute(xmlDoc, showProperties, "showCredits", ShowCredits);
+            CQXmlUtils.AddAttribute(xmlDoc, showProperties, "showDate", ShowDate);
+            CQXmlUtils.AddAttribute(xmlDoc, showProperties, "directory", DirectoryName);
             CQXmlUtils.AddAttribute(xmlDoc, showProperties, "videoFilename", VideoFileName);
             CQXmlUtils.AddAttribute(xmlDoc, showProperties, "videoDirectoryName", VideoDirectoryName);
             CQXmlUtils.AddAttribute(xmlDoc, showProperties, "videoURL", VideoURL);

@@ -113,7 +113,7 @@ namespace WelraRo
                 WelraRo.Cues.CQEvent evt = Events[theEvent];
                 WelraRo.Cues.CQEvent nextEvt = Events[theEvent + 1];
                 if (evt.IsSequenceEnd && !nextEvt.IsSequenceStart && nextEvt.EventType != WelraRo.Cues.CQEventType.STOP)
-                    evt.IsSequenceStart = true;
+                    nextEvt.IsSequenceStart = true;
             }
         }
 
@@ -169,6 +169,7 @@ namespace WelraRo
             {
                 WelraRo.Cues.CQEvent e = Show.Events[ndx++];
                 e.IsSequenceStart = e.Standbys.Count > 0;
+                e.IsSequenceEnd = false;
             }
 
             // now work through set the markers according to the following rules
@@ -277,6 +278,8 @@ namespace WelraRo
                     }
                 }
                 eventNdx++;
+                if (eventNdx >= Show.Events.Count)
+                    break;
                 nextEvt = Show.Events[eventNdx];
             } while (eventNdx < Show.Events.Count && !nextEvt.IsSequenceStart && nextEvt.EventType != CQEventType.STOP );
 

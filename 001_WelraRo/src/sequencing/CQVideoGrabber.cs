@@ -107,7 +107,7 @@ namespace WelraRo
 			try {
 				BitmapEncoder encoder = new PngBitmapEncoder();
 				encoder.Frames.Add(CapturedFrame);
-				using (var fileStream = System.IO.File.OpenWrite(DestFile))
+				using (var fileStream = System.IO.File.Create(DestFile))
 				{
 				    encoder.Save(fileStream);
 				}

@@ -63,6 +63,10 @@ namespace WelraRo
 			{
 				return -1;
 			}
+			catch (OverflowException)
+			{
+				return -1;
+			}
 			return retValue;
 		}
 		

@@ -26,6 +26,7 @@ namespace WelraRo.Components
         cueDisplays[cuePtr].operatorLabel.Content = cue.OperatorName;
         cueDisplays[cuePtr].cueNumberTxt.Text = cue.CueNumber + "";
         cueDisplays[cuePtr].cuePointTxt.Text = cue.CuePointNumber + "";
+        cueDisplays[cuePtr].Visibility = Visibility.Visible;
         cuePtr++;
       }
       int displayPtr = cuePtr;
@@ -37,7 +38,7 @@ namespace WelraRo.Components
 
     public bool isFull()
     {
-      return cuePtr >= 5;
+      return cuePtr >= 6;
     }
 
     public void addCue(String operatorLabel)
@@ -70,7 +71,7 @@ namespace WelraRo.Components
         CueDisplay cueDisply = cueDisplays[i];
         if (cueDisply.Visibility == Visibility.Visible)
         {
-          cues.Add(new CQCue(cueDisply.operatorLabel.Content as string, cueDisply.operatorLabel.Content?.ToString() + cueDisply.cueNumberTxt.Text));
+          cues.Add(new CQCue(cueDisply.operatorLabel.Content as string, cueDisply.CueNumber, cueDisply.CuePointNumber));
         }
       }
       displayCount = 0;
@@ -78,6 +79,7 @@ namespace WelraRo.Components
       {
         cueDisplays[displayCount].operatorLabel.Content = cue.OperatorName;
         cueDisplays[displayCount].cueNumberTxt.Text = cue.CueNumber + "";
+        cueDisplays[displayCount].cuePointTxt.Text = cue.CuePointNumber + "";
         cueDisplays[displayCount].Visibility = Visibility.Visible;
         displayCount++;
       }

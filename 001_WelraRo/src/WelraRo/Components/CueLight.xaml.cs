@@ -317,6 +317,7 @@ namespace WelraRo.Components
     {
       standbyTimer.Stop();
       goTimer.Stop();
+      corporateGoTimer.Stop();
       standbyState = CueLightState.OFF;
       goState = CueLightState.OFF;
       SetGreenOff();

@@ -19,7 +19,7 @@ namespace WelraRo.Components
       {
         timeValue = value;
         TimeSpan ts = TimeSpan.FromMilliseconds(timeValue);
-        hoursControl.TimeValue = System.Convert.ToInt32(ts.Hours);
+        hoursControl.TimeValue = System.Convert.ToInt32(Math.Floor(ts.TotalHours));
         minutesControl.TimeValue = System.Convert.ToInt32(ts.Minutes);
         secondsControl.TimeValue = System.Convert.ToInt32(ts.Seconds);
       }

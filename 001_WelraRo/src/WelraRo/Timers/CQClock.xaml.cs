@@ -43,6 +43,11 @@ namespace WelraRo.Timers
                 h -= 12;
             }
 
+            if (h == 0 && !hr24)
+            {
+                h = 12;
+            }
+
             TenHours.DisplayCharacter = (char)('0' + (h / 10));
             SingleHours.DisplayCharacter = (char)('0' + h % 10);
 

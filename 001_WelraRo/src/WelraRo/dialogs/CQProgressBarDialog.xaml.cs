@@ -177,15 +177,17 @@ namespace WelraRo.Dialogs
         {
             CQProgressBarDialogResult result = ExecuteInternal(owner, label, operation, null);
 
-            if (result.Cancelled && cancelledOperation != null)
+            if (result.Cancelled)
             {
-                cancelledOperation (result);
+                if (cancelledOperation != null)
+                    cancelledOperation (result);
                 return;
             }
 
-            if (result.OperationFailed && failureOperation != null)
+            if (result.OperationFailed)
             {
-                failureOperation (result);
+                if (failureOperation != null)
+                    failureOperation (result);
                 return;
             }
 

@@ -28,7 +28,11 @@ namespace WelraRo
         }
 
         private void UnzipShow(CQShow show) {
-            CQFileHandling.DeleteDirectory(CQGlobals.TrainerCQShowsDataPath + "\\" + show.ShowName);
+            // the installed show is put aside, and only deleted once the new one is in place
+            string showDirectory = CQGlobals.TrainerCQShowsDataPath + "\\" + show.ShowName;
+            CQFileHandling.DeleteDirectory(showDirectory + ".old");
+            if (Directory.Exists(showDirectory))
+                Directory.Move(showDirectory, showDirectory + ".old");
 
             string zipPath = CQGlobals.TrainerDownloadPath + "\\" + show.DownloadFilename;
 
@@ -36,9 +40,14 @@ namespace WelraRo
             {
                 CQLogger.Debug("Unzipping " + zipPath + " to " + CQGlobals.TrainerCQShowsDataPath, CQLogger.Downloads);
                 ZipFile.ExtractToDirectory(zipPath, CQGlobals.TrainerCQShowsDataPath);
+                CQFileHandling.DeleteDirectory(showDirectory + ".old");
             }
             catch (Exception ex) {
                 CQLogger.ApplicationException(ex);
+                CQFileHandling.DeleteDirectory(showDirectory);
+                if (Directory.Exists(showDirectory + ".old"))
+                    Directory.Move(showDirectory + ".old", showDirectory);
+                throw;
             }
         }
         public void ExportStudioShow(CQShow show,  string filename)
@@ -53,7 +62,15 @@ namespace WelraRo
             
             progressWindow.SetProgress("Creating Export File... " + filename, 50);
 
-            ZipFile.CreateFromDirectory(CQGlobals.StudioProjectDataPath + "\\" + show.ShowName, filename);
+            try
+            {
+                ZipFile.CreateFromDirectory(CQGlobals.StudioProjectDataPath + "\\" + show.ShowName, filename);
+            }
+            catch (Exception ex)
+            {
+                HandleDownloadError(ex);
+                return;
+            }
 
             progressWindow.Close();
             WelraRo.Handlers.CQDialogHandler.showMessageBox("Show Exported to " + filename);
@@ -79,11 +96,20 @@ namespace WelraRo
                 return;
             }
 
-            progressWindow.SetProgress("Validating ...", 0);
-            ValidateZipFile();
+            try
+            {
+                progressWindow.SetProgress("Validating ...", 0);
+                if (!ValidateZipFile())
+                    throw new InvalidDataException("The downloaded show file was not found");
 
-            progressWindow.SetProgress("Installing ...", 33);
-            UnzipShow(show);
+                progressWindow.SetProgress("Installing ...", 33);
+                UnzipShow(show);
+            }
+            catch (Exception ex)
+            {
+                HandleDownloadError(ex);
+                return;
+            }
 
             progressWindow.SetProgress("Checking Show ...", 66);
             CheckDownloadedShow();

@@ -345,7 +345,7 @@ namespace WelraRo.Cues
             }
         }
         public string InitSound { get; set;  }
-        public string OnComplete { get;  }
+        public string OnComplete { get; set; }
         public int EventNumber {get; set;}
         public int EventSubSecondLateThreshold { get; set; } = -1;
         public int EventSubSecondEarlyThreshold { get; set; } = -1;
@@ -470,7 +470,7 @@ namespace WelraRo.Cues
 
             if (srtype != null && srtype.Equals("true"))
                 this.IsSequenceStart = true;
-            else
+            else if (srtype != null)
                 this.IsSequenceStart = false;
 
             srtype = CQXmlUtils.GetAttributeValue(eventNode, "isSequenceEnd");
@@ -607,6 +607,10 @@ namespace WelraRo.Cues
             result.IsSequenceEnd = this.IsSequenceEnd;
             result.EventType = this.EventType;
             result.EventDescription = this.EventDescription;
+            result.InitSound = this.InitSound;
+            result.OnComplete = this.OnComplete;
+            result.stopwatchEvent = this.stopwatchEvent;
+            result.EventNumber = this.EventNumber;
             foreach (CQCue cue in this.OperatorCues)
                 result.OperatorCues.Add(cue.Clone());
             foreach (CQStandby standby in this.Standbys)

@@ -152,8 +152,8 @@ namespace WelraRo.Timers
         /// 
         /// 
 
-        private int _segmentCharacterWidth = 40;
-        private int _segmentCharacterHeight = 80;
+        private int _segmentCharacterWidth = 0;
+        private int _segmentCharacterHeight = 0;
 
         private Polygon _segment0;
         private Polygon _segment1;
@@ -530,7 +530,7 @@ namespace WelraRo.Timers
 
                 case ('C'):
                 case ('c'):
-                    _segmentFlags.Set(true, false, true, false, true, false, true);
+                    _segmentFlags.Set(true, false, true, true, false, true, false);
                     break;
 
                 case ('D'):
@@ -575,7 +575,7 @@ namespace WelraRo.Timers
 
                 case ('L'):
                 case ('l'):
-                    _segmentFlags.Set(false, false, true, true, true, false, false);
+                    _segmentFlags.Set(false, false, true, true, false, true, false);
                     break;
 
                 case ('M'):
@@ -620,7 +620,7 @@ namespace WelraRo.Timers
 
                 case ('U'):
                 case ('u'):
-                    _segmentFlags.Set(false, true, true, true, true, true, true);
+                    _segmentFlags.Set(false, false, true, true, true, true, true);
                     break;
 
                 case ('V'):

@@ -112,7 +112,6 @@ namespace WelraRo.Components
                 {
                     sbCueLightMapping.Add(cueLight.standbyKey, cueLight);
                     goCueLightMapping.Add(cueLight.goKey, cueLight);
-                    goCueLightMapping.Add(cueLight.standbyKey, cueLight);
                     operatorToCueLightMapping.Add(cueLight.CueLightName, cueLight);
                 }
             }
