@@ -52,7 +52,7 @@ namespace CallQEditor
 
         private CQCueingError ValidateStandbyCueing(CueLight cueLight, CQEvent currentEvent, CQEvent currentSeqStartEvent)
         {
-            if(cueLight.IsReady() && !currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) { return null;  }
+            if(cueLight.IsReady() && currentSeqStartEvent.isStandbyForOperator(cueLight.CueLightName)) { return null;  }
 
             return new CQCueingError(CQCueingErrorType.STANDBY_NEW_OPERATOR_DURING_CUE_SEQUENCE, cueLight.CueLightName, currentEvent.ToString());
         }

@@ -23,7 +23,7 @@ namespace CallQEditor
 
         // display modes
         public static readonly int ADD_EVENT = 1;
-        public static readonly int EDIT_EVENT = 1;
+        public static readonly int EDIT_EVENT = 2;
 
         // dialog configurations
         private CQModalDialogConfig ConfirmNewStandbyDialogConfig;
@@ -187,12 +187,13 @@ namespace CallQEditor
             }
 
             // Add standbys to associated sequence start event
-            CQEvent seqStartEvent = tempEvent.sequenceStartEvent;
+            CQEvent seqStartEvent = WorkingCopySequenceStart;
             foreach (CQCue cue in cueEventDisplay.getCues())
             {
                 if (!seqStartEvent.isStandbyForOperator(cue.OperatorName))
                 {
                     seqStartEvent.AddStandbyForOperator(cue.OperatorName);
+                    seqStartEvent.Tainted = true;
                 }
             }
         }
@@ -316,6 +317,8 @@ namespace CallQEditor
 
             // Policy - SB will go red to blue
             cueLight.SetReady();
+            WorkingCopySequenceStart.AddStandbyForOperator(cueLight.CueLightName);
+            WorkingCopySequenceStart.Tainted = true;
 
             // If GO switch is on, SB will handle itself. 
             // Otherwise, set it to blue here.
@@ -342,6 +345,8 @@ namespace CallQEditor
             }
 
             cueLight.SetOff();
+            WorkingCopySequenceStart.RemoveStandbyForOperator(cueLight.CueLightName);
+            WorkingCopySequenceStart.Tainted = true;
         }
 
         void CQCueLightEventHandler.HandleNotifyStandby(CueLight cueLight)

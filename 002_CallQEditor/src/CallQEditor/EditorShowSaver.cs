@@ -77,7 +77,7 @@ namespace CallQEditor
                    }
                    CQShowInfo showInfo = new CQShowInfo(Show.ShowName,
                                     System.Security.Principal.WindowsIdentity.GetCurrent().Name,
-                                    DateTime.Now.ToString("dddd , dd MMM yyyy,hh:mm"),
+                                    DateTime.Now.ToString("dddd , dd MMM yyyy,HH:mm"),
                                      Show.ShowDescription);
                    showInfo.SaveShowInfo(Show.PathToShowData);
 

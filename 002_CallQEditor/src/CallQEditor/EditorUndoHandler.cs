@@ -83,6 +83,7 @@ namespace CallQEditor
         public void ClearUpdates()
         {
             PendingUpdates = new List<CQShow>();
+            PendingCount = 0;
         }
     }
 }

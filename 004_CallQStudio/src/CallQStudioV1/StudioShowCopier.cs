@@ -71,7 +71,7 @@ namespace CallQStudio
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 60, "Generating Menu Entry", 4)) return;
                     WindowsIdentity windowsIdentity = WindowsIdentity.GetCurrent();
                     DateTime now = DateTime.Now;
-                    CQShowInfo showInfo = new CQShowInfo((targetProjectName), windowsIdentity.Name, now.ToString("dddd , dd MMM yyyy,hh:mm"), sourceShow.ShowDescription);
+                    CQShowInfo showInfo = new CQShowInfo((targetProjectName), windowsIdentity.Name, now.ToString("dddd , dd MMM yyyy,HH:mm"), sourceShow.ShowDescription);
                     showInfo.SaveShowInfo(newPath);
                     Thread.Sleep(sleepMillis);
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 80, "Creating Thumbnail", 1)) return;

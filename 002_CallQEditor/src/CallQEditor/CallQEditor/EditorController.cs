@@ -1157,7 +1157,7 @@ namespace CallQEditor
                 return;
             }
 
-            if (!File.Exists(Show.FullPathToVideo))
+            if (!Show.StreamVideo && !File.Exists(Show.FullPathToVideo))
             {
                 CQModalDialog dialog = new CQModalDialog(videoNotFoundDialogConfig);
                 dialog.ShowDialog();
@@ -1223,6 +1223,7 @@ namespace CallQEditor
             if (afterPositionEvent == null) return;
 
             CuePointer = Show.Events.IndexOf(afterPositionEvent);
+            CurrentEvent = afterPositionEvent;
 
             CueLights.SetStandbys(beforePositionEvent);
 
@@ -1247,6 +1248,9 @@ namespace CallQEditor
             CQEvent afterPositionEvent = Show.GetEventAfterTime(currentVideoPosition);
 
             if (afterPositionEvent == null) return;
+
+            CuePointer = Show.Events.IndexOf(afterPositionEvent);
+            CurrentEvent = afterPositionEvent;
 
             if (afterPositionEvent.EventType == CQEventType.STOP)
             {
@@ -1491,7 +1495,7 @@ namespace CallQEditor
                     OperatorMode = CQOperatorMode.STOPPED;
                     break;
                 case CQOperatorMode.PAUSED_RECORD:
-                    OperatorMode = CQOperatorMode.STOPPED;
+                    SetStoppedRecording();
                     break;
                 case CQOperatorMode.STOPPED:
                 default:

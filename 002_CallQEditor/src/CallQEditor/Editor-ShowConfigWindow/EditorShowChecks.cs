@@ -93,7 +93,7 @@ There are no cues defined for this show. Please check the show configuration
         private void CheckCuesDefined(CQShow show)
         {
             // Empty cues array contains CQEventTypes.Info = END marker, CQEventTypes.EndOfVideo entries only
-            if (show.Events.Count < 2)
+            if (show.Events.Count < 2 || (show.Events.Count == 2 && show.Events[0].OperatorCues.Count == 0))
                 throw new CQApplicationException(NO_CUES_TEXT);
         }
 

@@ -407,6 +407,8 @@ namespace CallQEditor
 
         private bool ValidateVideo()
         {
+            if (IsTrue(RadioRemoteVideoURL.IsChecked)) return true;
+
             if (String.IsNullOrEmpty(TxtVideoFilename.Text))
             {
                 SetErrorMessage("Please supply a video file");

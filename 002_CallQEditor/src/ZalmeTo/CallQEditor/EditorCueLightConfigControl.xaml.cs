@@ -148,6 +148,8 @@ namespace CallQEditor
         private void HandleCueLightNameUpdated()
         {
             configPanel.HandleCueLightChanged(this, cueLightConfig.CueLightName, txtCueLightName.Text);
+            // a reverted rename puts the old name back; an accepted one is now the name to compare with
+            cueLightConfig = new CueLightConfig(ChannelNumber, txtCueLightName.Text, cueLightConfig.OperatorName);
         }
     }
 }

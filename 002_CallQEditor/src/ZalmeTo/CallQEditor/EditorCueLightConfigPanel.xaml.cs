@@ -183,7 +183,7 @@ namespace CallQEditor
                     continue;
                 }
                 string existingName = existingControl.EnteredText;
-                if (name.ToUpper().Equals(existingControl.EnteredText))
+                if (name.ToUpper().Equals(existingName.ToUpper()))
                 {
                     return false;
                 }

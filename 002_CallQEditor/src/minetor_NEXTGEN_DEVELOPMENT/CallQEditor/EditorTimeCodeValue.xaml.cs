@@ -35,7 +35,7 @@ namespace CallQEditor
 
         public int TimeCodeStartingFrameNumber
         {
-            get { return int.Parse(FrameNo.Text); }
+            get { return IsNumeric(FrameNo.Text) ? int.Parse(FrameNo.Text) : 1; }
             set
             {
                 FrameNo.Text = value.ToString("D2");
@@ -97,6 +97,7 @@ namespace CallQEditor
 
         public String Validate()
         {
+            if (!IsNumeric(ComboHH.Text) || !IsNumeric(ComboMM.Text) || !IsNumeric(ComboSS.Text)) return "Invalid time code offset";
             return null;
         }
         private int IntValue(String s)

@@ -123,7 +123,7 @@ namespace CallQStudio
                 }
 
               
-               new CQShowInfo(show.ShowName, WindowsIdentity.GetCurrent().Name, DateTime.Now.ToString("dddd , dd MMM yyyy,hh:mm"), show.ShowDescription).SaveShowInfo(show.PathToShowData);
+               new CQShowInfo(show.ShowName, WindowsIdentity.GetCurrent().Name, DateTime.Now.ToString("dddd , dd MMM yyyy,HH:mm"), show.ShowDescription).SaveShowInfo(show.PathToShowData);
 
                 Thread.Sleep(STEP_SLEEP_TIME);
 
