@@ -40,6 +40,7 @@ namespace CallQ.Tests
         [InlineData(CQCueingMode.STANDING_DOWN, 55000, 3, 50000, CQCueingMode.LIMBO, "Back to 20 seconds before the next cue.")]
         [InlineData(CQCueingMode.LIMBO, 30000, 3, 30000, CQCueingMode.LIMBO, "From where you left off")]
         [InlineData(CQCueingMode.STARTING, 1000, 0, 0, CQCueingMode.STARTING, "Front of House Clearance")]
+        [InlineData(CQCueingMode.STARTING, 65000, 2, 0, CQCueingMode.STARTING, "Front of House Clearance")]
         public void RestartFollowsTheCueingMode(CQCueingMode mode, int mediaTime, int currentEventNo, int expectedTime, CQCueingMode expectedMode, string expectedText)
         {
             CQShow show = BuildShow();

@@ -28,6 +28,8 @@ namespace MiroVia {
                 restartData = GetRestartDataLimbo(errorState);
             } else if (errorState.CueingMode == CQCueingMode.STANDING_BY) {
                 restartData = GetRestartDataStandingBy(errorState);
+            } else {
+                restartData = GetRestartDataFoH();
             }
             ResetEvents(errorState.CurrentEvent, restartData);
             return restartData;

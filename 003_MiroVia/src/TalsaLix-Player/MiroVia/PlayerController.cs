@@ -87,6 +87,7 @@ namespace MiroVia
         }
         public void HandleWindowClosing()
         {
+            SystemEvents.PowerModeChanged -= OnPowerChange;
             Audience.Stop();
             videoController.Close();
         }
@@ -145,6 +146,7 @@ namespace MiroVia
             Clock.Stop();
             Timer.Stop();
             TimeCode.Stop();
+            SystemEvents.PowerModeChanged -= OnPowerChange;
             Audience.Stop();
             videoController.Close();
         }

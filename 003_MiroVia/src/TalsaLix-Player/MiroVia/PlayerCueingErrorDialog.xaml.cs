@@ -31,6 +31,7 @@ namespace MiroVia
         }
         public void ShowCueingError(string errorString, string restartString)
         {
+            this.restartData = null;
             errorText.Text = errorString;
             restartText.Text = restartString;
             this.ShowDialog();
@@ -39,7 +40,7 @@ namespace MiroVia
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             this.Hide();
-            playerController.RestartShow(restartData);
+            if (restartData != null) playerController.RestartShow(restartData);
         }
     }
 }
