@@ -183,6 +183,7 @@ namespace CallQStudio
             if (ShowSelector.ShowList.Visibility == Visibility.Visible)
             {
                 Application.Current.Shutdown();
+                return;
             }
             CQModalDialog wcDialog = new CQModalDialog(WindowClosingDialogConfig);
             wcDialog.ShowDialog();

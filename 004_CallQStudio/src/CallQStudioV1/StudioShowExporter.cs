@@ -141,9 +141,12 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
                    CQProgressBarDialog.CheckForPendingCancellation(bw, we);
                    archive.Dispose();
                }, new CQProgressBarDialogSettings("Exporting " + show.ShowName, true, true, false));
+            // a cancelled or failed export leaves its archive open and incomplete
+            if (archive != null) archive.Dispose();
 
             if (pbResult.Cancelled)
             {
+                ClearZipArchive(destFilePath);
                 CQModalDialog cqD = new CQModalDialog(cancelledDialogConfig);
                 cqD.ShowDialog();
                 return;
@@ -151,6 +154,7 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
 
             if (pbResult.OperationFailed)
             {
+                ClearZipArchive(destFilePath);
                 errorDialogConfig.MessageText = pbResult.FailureMessage;
                 CQModalDialog cqF = new CQModalDialog(errorDialogConfig);
                 cqF.ShowDialog();

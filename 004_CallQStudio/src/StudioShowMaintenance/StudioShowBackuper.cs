@@ -133,6 +133,7 @@ namespace CallQStudio
         private void RunBackup(CQShow show, String destFilePath)
         {
             int sleepLength = 2500;
+            ZipArchive archive = null;
 
             var result = CQProgressBarDialog.Execute(owningWindow, 
                                                     "Loading data", 
@@ -143,7 +144,7 @@ namespace CallQStudio
                     return;
                 }
                 Thread.Sleep(sleepLength);
-                var archive = CreateZip(destFilePath);
+                archive = CreateZip(destFilePath);
 
                 if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 20, "Copying Show File", 1))
                 {
@@ -183,11 +184,14 @@ namespace CallQStudio
                 archive.Dispose();
 
             }, new CQProgressBarDialogSettings("Archiving " + show.ShowName, true, true, false));
+            // a cancelled or failed backup leaves its archive open and incomplete
+            if (archive != null) archive.Dispose();
 
             // Check if the user clicked cancel on the dialog window
 
             if (result.Cancelled == true)
             {
+                ClearZipArchive(destFilePath);
                 var cancelledDialog = new CQModalDialog(cancelledDialogConfig);
                 cancelledDialog.ShowDialog();
 
@@ -197,6 +201,7 @@ namespace CallQStudio
             // Check if the operation aborted due to an error
             if (result.OperationFailed == true)
             {
+                ClearZipArchive(destFilePath);
                 // Operation failed - indicate to the user what happened via a modal dialog
                 errorDialogConfig.MessageText = result.FailureMessage;
                 var failureDialog = new CQModalDialog(errorDialogConfig);
