@@ -347,7 +347,7 @@ namespace MelbeNix
 
             if (!tmpShowDef.IsValid)
             {
-                CQModalDialog noteDialog = new CQModalDialog(notInstalledDialogConfig);
+                CQModalDialog noteDialog = new CQModalDialog(invalidShowDialogConfig);
                 noteDialog.ShowDialog();
                 if (noteDialog.CloseOption == false)
                     return;
@@ -409,7 +409,7 @@ namespace MelbeNix
             {
                 uninstaller.UninstallShow(showDef);
             }
-            catch (Exception) { }
+            catch (Exception ex) { new CQModalDialog(this, "Error Uninstalling Show", ex.Message, "Continue").ShowDialog(); }
             return;
         }
 
@@ -437,7 +437,7 @@ namespace MelbeNix
             {
                 uninstaller.UninstallShow(showDef);
             }
-            catch (Exception) { }
+            catch (Exception ex) { new CQModalDialog(this, "Error Uninstalling Show", ex.Message, "Continue").ShowDialog(); }
             return;
         }
 
@@ -638,7 +638,10 @@ namespace MelbeNix
         public void OnWindowClosing(object sender, CancelEventArgs e)
         {
             if (ShowSelector.ShowList.Visibility == Visibility.Visible)
+            {
                 Application.Current.Shutdown();
+                return;
+            }
 
             CQModalDialog noteDialog = new CQModalDialog(windowClosingDialogConfig);
             noteDialog.ShowDialog();

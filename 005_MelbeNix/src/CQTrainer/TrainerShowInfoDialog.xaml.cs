@@ -35,8 +35,10 @@ namespace MelbeNix
         public static string GetResourceByName(string resource)
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
-            StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(resource));
-            return reader.ReadToEnd();
+            using (StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(resource)))
+            {
+                return reader.ReadToEnd();
+            }
         }
     }
 }

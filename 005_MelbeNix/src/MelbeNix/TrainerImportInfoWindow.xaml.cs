@@ -75,8 +75,9 @@ namespace MelbeNix
 			{
 				showInfo = CQShowArchiveValidator.ValidateShowArchiveFile(dlg.FileName);
 			}
-			catch (CQApplicationException ex)
+			catch (Exception ex)
 			{
+				if (!(ex is CQApplicationException)) CQLogger.ApplicationException(ex);
 				BtnContinue.Visibility = Visibility.Hidden;
 				lblShowName.Visibility = Visibility.Hidden;
 				txtShowName.Visibility = Visibility.Hidden;
@@ -87,10 +88,6 @@ namespace MelbeNix
 				agreementPanel.Visibility = Visibility.Hidden;
 				lblErrorMessage.Content = ex.Message;				
 				return;
-			}
-			catch (Exception ex)
-			{
-				CQLogger.ApplicationException(ex);
 			}
 
 			BtnContinue.Visibility = Visibility.Visible;

@@ -149,6 +149,9 @@ namespace MelbeNix
 		/// <param name="e"></param>
 		private void DownloadFileCompleted(Object sender, AsyncCompletedEventArgs e )
 		{
+			// closing the progress window cancels the download: no error to report
+			if ( e.Cancelled ) return;
+
 			if ( e.Error != null )
 			{
 				CQLogger.ApplicationException( e.Error );
@@ -214,6 +217,7 @@ namespace MelbeNix
 			try
 			{
 				archive = new ZipArchive(zipInputFileStream);
+				_ = archive.Entries;	// reads the entry list, which throws on a damaged archive
 			}
 			catch (Exception ex)
 			{

@@ -59,6 +59,7 @@ namespace MelbeNix
             catch (Exception ex)
             {
                 CQLogger.ApplicationException(ex);
+                Current.Shutdown();
             }
         }
 

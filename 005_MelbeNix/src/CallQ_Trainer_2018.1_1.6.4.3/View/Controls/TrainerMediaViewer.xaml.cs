@@ -82,6 +82,7 @@ namespace MelbeNix
 
 		private void Media_Opened(object sender, RoutedEventArgs e)
         {
+            VideoPosition = VideoStartPosition;
 
         }
 

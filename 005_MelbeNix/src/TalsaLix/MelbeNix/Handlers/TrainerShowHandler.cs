@@ -122,7 +122,7 @@ namespace MelbeNix
 
         private void UnzipDownloadedShow(TrainerCQShowDef show)
         {
-            String unzipDirname = CQGlobals.TrainerCQShowsDataPath + "\\" + show.ShowName;
+            String unzipDirname = CQGlobals.TrainerCQShowsDataPath + "\\" + show.InstallDirectory;
             CQFileHandling.DeleteDirectory(unzipDirname);
 
             UnzipShow(show);
@@ -130,7 +130,7 @@ namespace MelbeNix
 
         private void UnzipShow(TrainerCQShowDef show)
         {
-            String unzipDirname = CQGlobals.TrainerCQShowsDataPath + "\\" + show.ShowName;
+            String unzipDirname = CQGlobals.TrainerCQShowsDataPath + "\\" + show.InstallDirectory;
             CQFileHandling.DeleteDirectory(unzipDirname);
 
             String zipfileName = CQGlobals.TrainerDownloadPath + "\\" + show.DownloadFileName;
@@ -142,6 +142,7 @@ namespace MelbeNix
             catch (Exception ex)
             {
                 CQLogger.ApplicationException(ex);
+                throw;
             }
 
         }
@@ -167,13 +168,22 @@ namespace MelbeNix
             {
                 // progress bar
 
-                progressWindow.SetProgress("Validating ...", 0);
+                try
+                {
+                    progressWindow.SetProgress("Validating ...", 0);
 
-                ValidateZipFile();
+                    if (!ValidateZipFile())
+                        throw new InvalidDataException("The downloaded show file was not found");
 
-                progressWindow.SetProgress("Installing ...", 33);
+                    progressWindow.SetProgress("Installing ...", 33);
 
-                UnzipDownloadedShow(show as TrainerCQShowDef);
+                    UnzipDownloadedShow(show as TrainerCQShowDef);
+                }
+                catch (Exception ex)
+                {
+                    HandleDownloadError(ex);
+                    return;
+                }
 
                 progressWindow.SetProgress("Checking Show ...", 66);
 
