@@ -23,7 +23,7 @@ namespace CallQ.Tests
             CQOperatorSpeech speech = new CQOperatorSpeech("en");
             CQEvent evt = SequenceStart();
 
-            Assert.Equal("Standby El Ex 5 THRU  7Fly 2AND Sound Cue 1", speech.GetStandbySpeech(evt));
+            Assert.Equal("Standby El Ex 5 THRU  7 Fly 2 AND Sound Cue 1", speech.GetStandbySpeech(evt));
             Assert.Equal("Standby Fly 2", speech.GetIndividualStandbySpeech(evt.Standbys[1]));
             Assert.Equal("El Ex 5point1", speech.getSpeechForCue(evt.OperatorCues[0]));
             Assert.Equal("Go! ", speech.getGogoSpeech());
@@ -37,7 +37,7 @@ namespace CallQ.Tests
             CQOperatorSpeech speech = new CQOperatorSpeech("es");
             CQEvent evt = SequenceStart();
 
-            Assert.Equal("Prevenido ele equis  5 AL  7Fly 2Y ese q  1", speech.GetStandbySpeech(evt));
+            Assert.Equal("Prevenido ele equis  5 AL  7 Fly 2 Y ese q  1", speech.GetStandbySpeech(evt));
             Assert.Equal("ele equis  5point1", speech.getSpeechForCue(evt.OperatorCues[0]));
             Assert.Equal("Fly 2", speech.getSpeechForCue(evt.OperatorCues[1]));
             Assert.Equal("Va! ", speech.getGogoSpeech());

@@ -156,6 +156,8 @@ namespace CallQViewer
         {
             CueLight cueLight = cueLights.GetCueLightForCueLightName(standby.CueLightName);
             if (cueLight == null) {
+                // nothing is spoken for a light that is not on the panel: go on to the next standby
+                PerformNextStandby();
                 return;
             }
             currentStandbyCueLight = cueLight;

@@ -37,7 +37,7 @@ namespace CallQViewer
                 return null;
             }
 
-            SpeechSynthesizer speechSynth = new SpeechSynthesizer();
+            using SpeechSynthesizer speechSynth = new SpeechSynthesizer();
 
             // Choose a female voice wiith a preference for language
             speechSynth.SelectVoiceByHints(

@@ -124,6 +124,10 @@ namespace CallQViewer
             int count = 1;
             foreach (CQStandby standby in evt.Standbys)
             {
+                if (count > 1)
+                {
+                    speech += " ";
+                }
                 if (count == numberOfCues && numberOfCues > 1)
                 {
                     speech += GetAndWord();
@@ -169,7 +173,7 @@ namespace CallQViewer
         public string getSpeechForCue(CQCue cue)
         {
             string cueLightName;
-            if (!cueLightDictionary.TryGetValue(cue.OperatorName, out cueLightName))
+            if (!cueLightDictionary.TryGetValue(cue.OperatorName.ToUpper(), out cueLightName))
             {
                 cueLightName = cue.OperatorName;
             }
