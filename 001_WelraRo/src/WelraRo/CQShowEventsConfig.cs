@@ -261,8 +261,9 @@ namespace WelraRo
             }
             foreach (CQEvent evt in seqConfig.EventList)
             {
-                if (evt.sequenceStartEvent != null && EventList.Contains(evt.sequenceStartEvent))
-                    evt.sequenceStartEvent = seqConfig.EventList[EventList.IndexOf(evt.sequenceStartEvent)];
+                int startNdx = EventList.IndexOf(evt.sequenceStartEvent);
+                if (startNdx >= 0)
+                    evt.sequenceStartEvent = seqConfig.EventList[startNdx];
             }
             seqConfig.PopulateSequences();
             return seqConfig; 
