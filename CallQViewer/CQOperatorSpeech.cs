@@ -107,8 +107,7 @@ namespace CallQViewer
 
         public string GetIndividualStandbySpeech(CQStandby standby)
         {
-            string speech = GetStandbyWord() + GetStandbyText(standby);
-            return speech;
+            return GetStandbyWord() + GetStandbyText(standby);
         }
 
 
@@ -158,7 +157,7 @@ namespace CallQViewer
             return speech;
         }
 
-        string gtGoText(CQCue cue)
+        string GetGoText(CQCue cue)
         {
             string speech = "";
             string cueLightName;

@@ -11,12 +11,12 @@ namespace CallQViewer
 {
     class CQShowCaller
     {
-        private CQModalDialogConfig LanguageMissingDialogConfig;
+        private CQModalDialogConfig FohClearanceDialogConfig;
         bool interrupted = false;
 
         public WelraRo.Handlers.CQVideoController VideoController { set { videoController = value; } }
 
-        public SpeechSynthesizer VoiceSyntheiszer
+        public SpeechSynthesizer VoiceSynthesizer
         {
             get
             {
@@ -59,7 +59,7 @@ namespace CallQViewer
             this.show = show;
             this.cueLights = cueLights;
             this.viewerController = viewerController;
-            LanguageMissingDialogConfig = new CQModalDialogConfig(viewerController.MainWindow, DIALOG_TITLE, null, "You have Front of House Clearance", null, CONTINUE);
+            FohClearanceDialogConfig = new CQModalDialogConfig(viewerController.MainWindow, DIALOG_TITLE, null, "You have Front of House Clearance", null, CONTINUE);
 
             // Set Up Voice Synthesizer
             CQVoiceSelector voiceSelector = new CQVoiceSelector(show.ShowLanguage);
