@@ -25,10 +25,6 @@ namespace MiroVia
         //Components
         protected readonly PlayerMainWindow MainWindow;
         public CQShow Show { get; set; }
-        protected PlayerMainWindow playerMainWindow
-        {
-            get { return MainWindow; }
-        }
         public CQClock Clock
         {
             get { return MainWindow.clockDisplay; }
@@ -123,7 +119,7 @@ namespace MiroVia
             fohTimer.Interval = new TimeSpan(0, 0, 0, 0, FOH_TIMER_DELAY);
             fohTimer.Tick += FohTimer_Tick;
 
-            cueingErrorDialog = new PlayerCueingErrorDialog(playerMainWindow, this);
+            cueingErrorDialog = new PlayerCueingErrorDialog(MainWindow, this);
 
             if (show.UseTimeCode)
             {
@@ -240,9 +236,9 @@ namespace MiroVia
         {
             ShowReportData.SetShowDownTime();
             var showReport = new ShowReport.CQShowReportWindow(ShowReportData);
-            playerMainWindow.Hide();
+            MainWindow.Hide();
             showReport.ShowDialog();
-            playerMainWindow.Close();
+            MainWindow.Close();
         }
 
         protected virtual void HandleStopEvent()

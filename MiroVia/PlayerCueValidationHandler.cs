@@ -104,8 +104,8 @@ namespace MiroVia {
         }
 
         private CQCueingError ValidateGoStandingBy(CQEvent seqStartEvent, CueLight operatorLight, CQCue cue, int mediaTime) {
-            CQCueingError cgs_error = checkGoStandbys(seqStartEvent);
-            if (cgs_error != null) { return cgs_error; }
+            CQCueingError standbysError = checkGoStandbys(seqStartEvent);
+            if (standbysError != null) { return standbysError; }
             if (cue == null) { return new CQCueingError(CQCueingErrorType.NO_CUE_FOR_OPERATOR, operatorLight.CueLightName, seqStartEvent.DisplayString); }
             if (cue.IsComplete) { return new CQCueingError(CQCueingErrorType.CUE_TWICE, cue.CueName); }
             return checkGoMediaTime(seqStartEvent, operatorLight, mediaTime, cue);

@@ -43,18 +43,18 @@ namespace MiroVia.ShowReport {
         }
 
         private void CloseWindowUnsaved (CancelEventArgs e) {
-            CQModalDialog ask_SpreadOrExit = new CQModalDialog(exitWithoutSavingDialogConfig);
-            ask_SpreadOrExit.ShowDialog();
-            if (ask_SpreadOrExit.CloseOption) {
+            CQModalDialog exitDialog = new CQModalDialog(exitWithoutSavingDialogConfig);
+            exitDialog.ShowDialog();
+            if (exitDialog.CloseOption) {
                 return;
             }
             e.Cancel = true;
         }
 
         private void CloseWindowSaved (CancelEventArgs e) {
-            CQModalDialog ask_SpreadOrExit = new CQModalDialog(printOrSaveDialogConfig);
-            ask_SpreadOrExit.ShowDialog();
-            if (ask_SpreadOrExit.CloseOption) {
+            CQModalDialog exitDialog = new CQModalDialog(printOrSaveDialogConfig);
+            exitDialog.ShowDialog();
+            if (exitDialog.CloseOption) {
                 return;
             }
             e.Cancel = true;
