@@ -185,9 +185,9 @@ namespace CallQStudio
                 Application.Current.Shutdown();
                 return;
             }
-            CQModalDialog wcDialog = new CQModalDialog(WindowClosingDialogConfig);
-            wcDialog.ShowDialog();
-            if (!wcDialog.CloseOption)
+            CQModalDialog windowClosingDialog = new CQModalDialog(WindowClosingDialogConfig);
+            windowClosingDialog.ShowDialog();
+            if (!windowClosingDialog.CloseOption)
             {
                 Application.Current.Shutdown();
                 return;
@@ -265,17 +265,17 @@ namespace CallQStudio
                 return;
             }
 
-            CQShowChecker sc = new CQShowChecker();
+            CQShowChecker showChecker = new CQShowChecker();
 
             try
             {
-                sc.ValidateShowExport(show);
+                showChecker.ValidateShowExport(show);
             }
-            catch (CQShowConfigurationException sce)
+            catch (CQShowConfigurationException ex)
             {
-                ExportErrorDialogConfig.MessageText = sce.Message;
-                CQModalDialog dcd = new CQModalDialog(ExportErrorDialogConfig);
-                dcd.ShowDialog();
+                ExportErrorDialogConfig.MessageText = ex.Message;
+                CQModalDialog exportErrorDialog = new CQModalDialog(ExportErrorDialogConfig);
+                exportErrorDialog.ShowDialog();
                 return;
             }
 
@@ -296,17 +296,17 @@ namespace CallQStudio
                 return;
             }
 
-            CQShowChecker sc = new CQShowChecker();
+            CQShowChecker showChecker = new CQShowChecker();
 
             try
             {
-                sc.ValidateShowExport(show);
+                showChecker.ValidateShowExport(show);
             }
-            catch (CQShowConfigurationException sce)
+            catch (CQShowConfigurationException ex)
             {
-                ExportErrorDialogConfig.MessageText = sce.Message;
-                CQModalDialog dcd = new CQModalDialog(ExportErrorDialogConfig);
-                dcd.ShowDialog();
+                ExportErrorDialogConfig.MessageText = ex.Message;
+                CQModalDialog exportErrorDialog = new CQModalDialog(ExportErrorDialogConfig);
+                exportErrorDialog.ShowDialog();
                 return;
             }
 
@@ -454,9 +454,9 @@ namespace CallQStudio
             if (!WindowResponsive) return;
 
             // always must come back for more infomation
-            CQModalDialog iDlg = new CQModalDialog(ActivationInfoDialogConfig);
-            iDlg.ShowDialog();
-            if (!iDlg.CloseOption)
+            CQModalDialog activationInfoDialog = new CQModalDialog(ActivationInfoDialogConfig);
+            activationInfoDialog.ShowDialog();
+            if (!activationInfoDialog.CloseOption)
             {
                 ShowListMode();
                 return;

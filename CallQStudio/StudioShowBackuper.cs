@@ -176,7 +176,7 @@ namespace CallQStudio
                     pathToThumbnail = CQGlobals.PATH_TO_DEFAULT_SHOW_ICON;
                 }
 
-                AddFileToZip(pathToThumbnail??"", "cqthumbnail.png", archive);
+                AddFileToZip(pathToThumbnail??"", CQGlobals.ShowThumbnailFilename, archive);
 
                 CQProgressBarDialog.CheckForPendingCancellation(bw, we);
 

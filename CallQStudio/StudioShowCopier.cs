@@ -71,7 +71,7 @@ namespace CallQStudio
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 60, "Generating Menu Entry", 4)) return;
                     WindowsIdentity windowsIdentity = WindowsIdentity.GetCurrent();
                     DateTime now = DateTime.Now;
-                    CQShowInfo showInfo = new CQShowInfo((targetProjectName), windowsIdentity.Name, now.ToString("dddd , dd MMM yyyy,HH:mm"), sourceShow.ShowDescription);
+                    CQShowInfo showInfo = new CQShowInfo(targetProjectName, windowsIdentity.Name, now.ToString("dddd , dd MMM yyyy,HH:mm"), sourceShow.ShowDescription);
                     showInfo.SaveShowInfo(newPath);
                     Thread.Sleep(sleepMillis);
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 80, "Creating Thumbnail", 1)) return;
@@ -84,30 +84,29 @@ namespace CallQStudio
 
             if (pbResult.Cancelled)
             {
-                CQModalDialog cqD = new CQModalDialog(cancelledDialogConfig);
-                cqD.ShowDialog();
+                CQModalDialog cancelledDialog = new CQModalDialog(cancelledDialogConfig);
+                cancelledDialog.ShowDialog();
                 return;
             }
 
             if (pbResult.OperationFailed)
             {
                 errorDialogConfig.MessageText = pbResult.FailureMessage;
-                CQModalDialog cqF = new CQModalDialog(errorDialogConfig);
-                cqF.ShowDialog();
+                CQModalDialog failureDialog = new CQModalDialog(errorDialogConfig);
+                failureDialog.ShowDialog();
                 return;
             }
-            StudioMenuWindow mw = CQGlobals.MenuWindow as StudioMenuWindow;
-            mw.RefreshList();
-            mw.RefreshList();
-            CQModalDialog cqD2 = new CQModalDialog(OwningWindow, "Show Copy", "Show Copied Successfully", "Continue");
-            cqD2.ShowDialog();
+            StudioMenuWindow menuWindow = CQGlobals.MenuWindow as StudioMenuWindow;
+            menuWindow.RefreshList();
+            menuWindow.RefreshList();
+            CQModalDialog doneDialog = new CQModalDialog(OwningWindow, "Show Copy", "Show Copied Successfully", "Continue");
+            doneDialog.ShowDialog();
             OwningWindow.Show();
         }
 
         private CQShow LoadSourceShow(String sourceShowName)
         {
-            CQShow show = new CQShow(new StudioShowDef(sourceShowName));
-            return show;
+            return new CQShow(new StudioShowDef(sourceShowName));
         }
     }
 }

@@ -57,13 +57,13 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
         {
             if (CQGlobals.IsTrial())
             {
-                CQModalDialog nlD = new CQModalDialog(notLicencedDialogConfig);
-                nlD.ShowDialog();
+                CQModalDialog notLicencedDialog = new CQModalDialog(notLicencedDialogConfig);
+                notLicencedDialog.ShowDialog();
                 return;
             }
-            CQModalDialog cqD = new CQModalDialog(exportInfoDialogConfig);
-            cqD.ShowDialog();
-            if (!cqD.CloseOption)
+            CQModalDialog exportInfoDialog = new CQModalDialog(exportInfoDialogConfig);
+            exportInfoDialog.ShowDialog();
+            if (!exportInfoDialog.CloseOption)
             {
                 return;
             }
@@ -71,19 +71,19 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
             {
                 return;
             }
-            SaveFileDialog fD = new SaveFileDialog();
-            fD.DefaultExt = ".cqs";
-            fD.Filter = "CallQ Shows|*.cqs";
-            fD.Title = "Enter filename for exported show archive";
-            if (fD.ShowDialog() != true)
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.DefaultExt = ".cqs";
+            saveFileDialog.Filter = "CallQ Shows|*.cqs";
+            saveFileDialog.Title = "Enter filename for exported show archive";
+            if (saveFileDialog.ShowDialog() != true)
             {
                 return;
             }
-            if (File.Exists(fD.FileName))
+            if (File.Exists(saveFileDialog.FileName))
             {
-                ClearZipArchive(fD.FileName);
+                ClearZipArchive(saveFileDialog.FileName);
             }
-            string destFilePath = fD.FileName;
+            string destFilePath = saveFileDialog.FileName;
             RunExport(show, destFilePath);
         }
 
@@ -96,9 +96,9 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
                 return true;
             }
             this.LargeVideoWarningDialogConfig.HeadingText = $"{length} bytes";
-            CQModalDialog cqD = new CQModalDialog(LargeVideoWarningDialogConfig);
-            cqD.ShowDialog();
-            if (cqD.CloseOption)
+            CQModalDialog largeVideoWarningDialog = new CQModalDialog(LargeVideoWarningDialogConfig);
+            largeVideoWarningDialog.ShowDialog();
+            if (largeVideoWarningDialog.CloseOption)
             {
                 CQLogger.Debug("Returning False");
                 return false;
@@ -134,7 +134,7 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
                    {
                        thumbnailFilePath = CQGlobals.PATH_TO_DEFAULT_SHOW_ICON;
                    }
-                   AddFileToZip(thumbnailFilePath ?? "", "cqthumbnail.png", archive);
+                   AddFileToZip(thumbnailFilePath ?? "", CQGlobals.ShowThumbnailFilename, archive);
                    if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 50, "Copying Video File...", 1)) return;
                    Thread.Sleep(sleepMillis);
                    AddFileToZip(show.PathToVideoFile ?? "", show.VideoFilename ?? "", archive);
@@ -147,8 +147,8 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
             if (pbResult.Cancelled)
             {
                 ClearZipArchive(destFilePath);
-                CQModalDialog cqD = new CQModalDialog(cancelledDialogConfig);
-                cqD.ShowDialog();
+                CQModalDialog cancelledDialog = new CQModalDialog(cancelledDialogConfig);
+                cancelledDialog.ShowDialog();
                 return;
             }
 
@@ -156,19 +156,19 @@ You can download the latest versions of CallQ Trainer at trainer-downloads.examp
             {
                 ClearZipArchive(destFilePath);
                 errorDialogConfig.MessageText = pbResult.FailureMessage;
-                CQModalDialog cqF = new CQModalDialog(errorDialogConfig);
-                cqF.ShowDialog();
+                CQModalDialog failureDialog = new CQModalDialog(errorDialogConfig);
+                failureDialog.ShowDialog();
                 return;
             }
 
             if (show.UsesV2Features)
             {
-                CQModalDialog uF = new CQModalDialog(UsesV2FeaturesDialogConfig);
-                uF.ShowDialog();
+                CQModalDialog usesV2FeaturesDialog = new CQModalDialog(UsesV2FeaturesDialogConfig);
+                usesV2FeaturesDialog.ShowDialog();
                 return;
             }
-            CQModalDialog cqC = new CQModalDialog(owningWindow, "Show Export", "Show Exported Successfully", "Continue");
-            cqC.ShowDialog();
+            CQModalDialog doneDialog = new CQModalDialog(owningWindow, "Show Export", "Show Exported Successfully", "Continue");
+            doneDialog.ShowDialog();
         }
 
         void ClearZipArchive(string zipPath)
