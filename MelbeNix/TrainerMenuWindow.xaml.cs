@@ -332,27 +332,27 @@ namespace MelbeNix
             if (!(showDef is TrainerCQShowDef))
                 return;
 
-            TrainerCQShowDef tmpShowDef = (TrainerCQShowDef)showDef;
+            TrainerCQShowDef trainerShowDef = (TrainerCQShowDef)showDef;
 
-            if (!tmpShowDef.IsInstalled)
+            if (!trainerShowDef.IsInstalled)
             {
                 CQModalDialog noteDialog = new CQModalDialog(notInstalledDialogConfig);
                 noteDialog.ShowDialog();
                 if (noteDialog.CloseOption == false)
                     return;
 
-                DownloadShow(tmpShowDef);
+                DownloadShow(trainerShowDef);
                 return;
             }
 
-            if (!tmpShowDef.IsValid)
+            if (!trainerShowDef.IsValid)
             {
                 CQModalDialog noteDialog = new CQModalDialog(invalidShowDialogConfig);
                 noteDialog.ShowDialog();
                 if (noteDialog.CloseOption == false)
                     return;
 
-                DownloadShow(tmpShowDef);
+                DownloadShow(trainerShowDef);
                 return;
             }
 
@@ -519,20 +519,20 @@ namespace MelbeNix
             select.ShowDialog();
             switch (select.Result)
             {
-                case 0:
+                case TrainerPromptCopySelectDialog.DIALOG_CANCELLED:
                     return;
 
-                case 1:
+                case TrainerPromptCopySelectDialog.SAVE_STANDARD:
                     SavePromptCopy(show);
                     return;
-                case 2:
+                case TrainerPromptCopySelectDialog.OPEN_STANDARD:
                     OpenPromptCopy(show);
                     return;
 
-                case 3:
+                case TrainerPromptCopySelectDialog.SAVE_DISPLAY:
                     SaveDisplayPromptCopy(show);
                     return;
-                case 4:
+                case TrainerPromptCopySelectDialog.OPEN_DISPLAY:
                     OpenDisplayPromptCopy(show);
                     return;
             }

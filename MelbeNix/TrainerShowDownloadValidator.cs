@@ -38,7 +38,7 @@ namespace MelbeNix
             bool foundTrainerPromptCopyFile = false;
             bool foundShowFile = false;
             bool foundMediaFile = false;
-            bool fileFoundThumbnail = false;
+            bool foundThumbnailFile = false;
             int numberOfFiles = 0;
 
 			foreach (ZipArchiveEntry entry in archive.Entries)
@@ -52,13 +52,13 @@ namespace MelbeNix
 				if (entryName.Equals(CQGlobals.ShowDetailsFilename))				
 					foundTrainerDetailsFile = true;
 
-                if (entryName.Equals("cqpromptcopy.pdf"))
+                if (entryName.Equals(CQGlobals.ShowPromptCopyFilename))
                     foundTrainerPromptCopyFile = true;
 
-                if (entryName.Equals("cqthumbnail.png"))
-                    fileFoundThumbnail = true;
+                if (entryName.Equals(CQGlobals.ShowThumbnailFilename))
+                    foundThumbnailFile = true;
 
-                if (entryName.ToString().ToUpper().EndsWith("MOV")
+                if (entryName.ToUpper().EndsWith("MOV")
                     || entry.ToString().ToUpper().EndsWith("MP4"))
                     foundMediaFile = true;
 			}
@@ -85,7 +85,7 @@ namespace MelbeNix
                 archive.Dispose();
 				throw new CQApplicationException(ERRMSG_FILE_INCOMPLETE);
 			}
-            if (!fileFoundThumbnail)
+            if (!foundThumbnailFile)
             {
                 archive.Dispose();
                 throw new CQApplicationException(ERRMSG_FILE_INCOMPLETE);

@@ -207,7 +207,7 @@ namespace MelbeNix
             }
             
             // for now report all errors as generic message
-            MessageBoxResult resultx = MessageBox.Show(ex.Message, "Confirmation", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            MessageBoxResult result = MessageBox.Show(ex.Message, "Confirmation", MessageBoxButton.OK, MessageBoxImage.Exclamation);
         }
 
         private void handleDownloadComplete()

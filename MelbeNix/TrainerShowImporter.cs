@@ -116,8 +116,8 @@ namespace MelbeNix
                             // just ignore the delete file, we will be overwriting it later anywhere
                         }
                     }
-                    TrainerMenuWindow tmw = CQGlobals.MenuWindow as TrainerMenuWindow;
-                    tmw.RefreshList();
+                    TrainerMenuWindow menuWindow = CQGlobals.MenuWindow as TrainerMenuWindow;
+                    menuWindow.RefreshList();
                 }
             }
 
@@ -163,7 +163,7 @@ namespace MelbeNix
 
         private void RunImport(string fileName, CQShowInfo showInfo)
         {
-            int fakeTime = 2500;
+            int sleepMillis = 2500;
             CQProgressBarDialogResult result =
               CQProgressBarDialog.Execute(
                 owningWindow,
@@ -171,11 +171,11 @@ namespace MelbeNix
                 (bw, we) =>
                 {
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 20, "Validating Show Archive", 1)) return;
-                    Thread.Sleep(fakeTime);
+                    Thread.Sleep(sleepMillis);
                     CQShowArchiveValidator.ValidateShowArchiveFile(fileName);
 
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 40, "Installing Show Files", 2)) return;
-                    Thread.Sleep(fakeTime);
+                    Thread.Sleep(sleepMillis);
                     string dataDir = CQGlobals.TrainerImportedShowsDataPath +
                         "\\" + showInfo.ShowName;
                     if (!IsInsideImportedShowsPath(dataDir))
@@ -185,7 +185,7 @@ namespace MelbeNix
                     CQFileHandling.UnzipFile(fileName, dataDir);
 
                     if (CQProgressBarDialog.ReportWithCancellationCheck(bw, we, 80, "Checking Installed Show", 2)) return;
-                    Thread.Sleep(fakeTime);
+                    Thread.Sleep(sleepMillis);
                     CheckDownloadedShow();
 
                     CQProgressBarDialog.CheckForPendingCancellation(bw, we);
@@ -208,8 +208,8 @@ namespace MelbeNix
                 }
                 else
                 {
-                    TrainerMenuWindow tmw = CQGlobals.MenuWindow as TrainerMenuWindow;
-                    tmw.RefreshList();
+                    TrainerMenuWindow menuWindow = CQGlobals.MenuWindow as TrainerMenuWindow;
+                    menuWindow.RefreshList();
                     CQModalDialog success = new CQModalDialog(owningWindow, "Show Import",
                         "Show Imported Successfully", "Continue");
                     success.ShowDialog();

@@ -56,13 +56,13 @@ namespace MelbeNix
         {
             BtnUninstall.Visibility = Visibility.Visible;
             if (!(showDef is TrainerCQShowDef)) return;
-            TrainerCQShowDef tshowDef = (TrainerCQShowDef)showDef;
-            if (tshowDef.IsBundled)
+            TrainerCQShowDef trainerShowDef = (TrainerCQShowDef)showDef;
+            if (trainerShowDef.IsBundled)
             {
                 BtnUninstall.Visibility = Visibility.Hidden;
                 return;
             }
-            if (!tshowDef.IsInstalled)
+            if (!trainerShowDef.IsInstalled)
             {
                 BtnUninstall.Visibility = Visibility.Hidden;
                 return;
@@ -73,8 +73,8 @@ namespace MelbeNix
         {
             BtnMoreInfo.Visibility = Visibility.Hidden;
             if (!(showDef is TrainerCQShowDef)) return;
-            TrainerCQShowDef tshowDef = (TrainerCQShowDef)showDef;
-            if (tshowDef.HasMoreNotes)
+            TrainerCQShowDef trainerShowDef = (TrainerCQShowDef)showDef;
+            if (trainerShowDef.HasMoreNotes)
             {
                 showThumbnail.MaxHeight = 140;
                 BtnMoreInfo.Visibility = Visibility.Visible;

@@ -19,10 +19,10 @@ namespace MelbeNix
 
         public void SelectionChanged(object sender, RoutedEventArgs e)
         {
-            ListBox l = (ListBox)sender;
-            if (l == null) return;
+            ListBox listBox = (ListBox)sender;
+            if (listBox == null) return;
 
-            CQShowDef showDef = (CQShowDef)l.SelectedItem;
+            CQShowDef showDef = (CQShowDef)listBox.SelectedItem;
             if (showDef == null) return;
 
             ShowSelector.ShowSelectionChanged(showDef);

@@ -48,11 +48,10 @@ namespace MelbeNix
             }
 
             emptyShowDirectory();
-            TrainerMenuWindow window = owningWindow;
-            window.RefreshList();
+            owningWindow.RefreshList();
             CQModalDialog doneDialog = new CQModalDialog(owningWindow, "Uninstall Show", showDef.ShowName + " has been uninstalled", "Continue");
             doneDialog.ShowDialog();
-            window.ShowListMode();
+            owningWindow.ShowListMode();
         }
 
         private void emptyShowDirectory()

@@ -57,14 +57,14 @@ namespace MelbeNix
             }
             else
             {
-                string username_text = username.Text;
-                CQGlobals.UserName = username_text;
-                var MenuWindow = new TrainerMenuWindow(username_text, Activator);
+                string userName = username.Text;
+                CQGlobals.UserName = userName;
+                var menuWindow = new TrainerMenuWindow(userName, Activator);
                 Close();
 
                 try
                 {
-                    MenuWindow.Show();
+                    menuWindow.Show();
                 }
                 catch (Exception ex)
                 {
