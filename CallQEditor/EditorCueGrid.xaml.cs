@@ -125,11 +125,10 @@ namespace CallQEditor
             ContentPresenter presenter = content as ContentPresenter;
             DataTemplate dataTemplate = presenter.ContentTemplate;
             if (dataTemplate == null) { return; }
-            EditorDropDownButton comboBox = dataTemplate.FindName("SeqDropDown", presenter) as EditorDropDownButton;
-            if (comboBox == null) { return; }
-            if (comboBox == null) { return; }
+            EditorDropDownButton seqDropDown = dataTemplate.FindName("SeqDropDown", presenter) as EditorDropDownButton;
+            if (seqDropDown == null) { return; }
 
-            var contextMenu = comboBox.DropDown;
+            var contextMenu = seqDropDown.DropDown;
             if (contextMenu == null) { return; }
             if (contextMenu.Items.Count != 4) { return; }
             var editItem = contextMenu.Items[0] as MenuItem;

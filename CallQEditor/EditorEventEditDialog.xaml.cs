@@ -171,19 +171,18 @@ namespace CallQEditor
         /*  ------------------------------------------------------  UpdateCues */
         private void UpdateCues()
         {
-            CQEvent tempEvent = WorkingCopyEvent;
-            if (tempEvent.EventType != CQEventType.START &&
-                tempEvent.EventType != CQEventType.CUE)
+            if (WorkingCopyEvent.EventType != CQEventType.START &&
+                WorkingCopyEvent.EventType != CQEventType.CUE)
             {
                 return;
             }
 
             // remove existing operator cues
-            tempEvent.OperatorCues.Clear();
+            WorkingCopyEvent.OperatorCues.Clear();
 
             foreach (CQCue cue in cueEventDisplay.getCues())
             {
-                tempEvent.AddOperatorCue(cue);
+                WorkingCopyEvent.AddOperatorCue(cue);
             }
 
             // Add standbys to associated sequence start event
@@ -202,13 +201,11 @@ namespace CallQEditor
         private void SetWindowFromEvent()
         {
             if (WorkingCopyEvent == null) return;
-            CQEvent tempEvent = WorkingCopyEvent;
+            ParamsPanel.SetWindowFromEvent(WorkingCopyEvent);
 
-            ParamsPanel.SetWindowFromEvent(tempEvent);
-
-            cueEventDisplay.setCueEvent(tempEvent);
-            operatorPanel.SetStandbys(tempEvent.sequenceStartEvent);
-            operatorPanel.SetSteadyGos(tempEvent);
+            cueEventDisplay.setCueEvent(WorkingCopyEvent);
+            operatorPanel.SetStandbys(WorkingCopyEvent.sequenceStartEvent);
+            operatorPanel.SetSteadyGos(WorkingCopyEvent);
         }
 
         /* -------------------------------------------------- OKButton_Click */

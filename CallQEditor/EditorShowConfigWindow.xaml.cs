@@ -245,12 +245,12 @@ namespace CallQEditor
 
         private bool ValidateVideoSize(string fileName)
         {
-            var fd = new System.IO.FileInfo(fileName);
-            WelraRo.CQLogger.Debug($"Length == {fd.Length}");
-            if (fd.Length < WelraRo.CQGlobals.STUDIO_LARGE_VIDEO_WARNING_TRIGGER)
+            var fileInfo = new System.IO.FileInfo(fileName);
+            WelraRo.CQLogger.Debug($"Length == {fileInfo.Length}");
+            if (fileInfo.Length < WelraRo.CQGlobals.STUDIO_LARGE_VIDEO_WARNING_TRIGGER)
                 return true;
 
-            LargeVideoWarningDialogConfig.HeadingText = $"{fd.Length} bytes"; 
+            LargeVideoWarningDialogConfig.HeadingText = $"{fileInfo.Length} bytes"; 
             CQModalDialog dialog  = new CQModalDialog(LargeVideoWarningDialogConfig);
             dialog.ShowDialog();
 
@@ -298,8 +298,8 @@ namespace CallQEditor
 
             show.ShowEarlyThreshold = CalculateThreshold(ComboEarlyThreshold.SelectedIndex);
             show.ShowLateThreshold = CalculateThreshold(ComboLateThreshold.SelectedIndex);
-            show.ShowSubSecondEarlyThreshold = CalcuateSubSecondThreshold(ComboEarlyThreshold.SelectedIndex);
-            show.ShowSubSecondLateThreshold = CalcuateSubSecondThreshold(ComboLateThreshold.SelectedIndex);
+            show.ShowSubSecondEarlyThreshold = CalculateSubSecondThreshold(ComboEarlyThreshold.SelectedIndex);
+            show.ShowSubSecondLateThreshold = CalculateSubSecondThreshold(ComboLateThreshold.SelectedIndex);
 
             CloseOption = true;
             Close();
@@ -307,7 +307,6 @@ namespace CallQEditor
 
         private int GetThresholdIndex(int value)
         {
-            if (value == 500) return 0;
             switch (value)
             {
                 case 500: return 0;
@@ -323,7 +322,7 @@ namespace CallQEditor
             }
         }
 
-        private int CalcuateSubSecondThreshold(int comboSelectedIndex)
+        private int CalculateSubSecondThreshold(int comboSelectedIndex)
         {
             if (comboSelectedIndex == 0) return 500;
             return -1;
@@ -460,10 +459,10 @@ namespace CallQEditor
             }
 
             // Validate that abbreviation names are unique
-            string none_unique_names = CueLightConfigPanel.NonUniqueCueLightNames;
-            if (none_unique_names.Length > 0)
+            string nonUniqueNames = CueLightConfigPanel.NonUniqueCueLightNames;
+            if (nonUniqueNames.Length > 0)
             {
-                SetErrorMessage("The following cue light names are not unique " + none_unique_names);
+                SetErrorMessage("The following cue light names are not unique " + nonUniqueNames);
                 return false;
             }
 

@@ -25,9 +25,9 @@ namespace CallQEditor
 
         private void NumericOnly(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = IsTextNumeric(e.Text);
+            e.Handled = IsTextNotNumeric(e.Text);
         }
-        static private bool IsTextNumeric(string str)
+        static private bool IsTextNotNumeric(string str)
         {
             Regex reg = new Regex("[^0-9]");
             return reg.IsMatch(str);
@@ -86,9 +86,9 @@ namespace CallQEditor
             set
             {
 
-                int hours = (int)TimeSpan.FromSeconds(value / 1000).Hours;
-                int minutes = (int)TimeSpan.FromSeconds(value / 1000).Minutes;
-                int seconds = (int)TimeSpan.FromSeconds(value / 1000).Seconds;
+                int hours = TimeSpan.FromSeconds(value / 1000).Hours;
+                int minutes = TimeSpan.FromSeconds(value / 1000).Minutes;
+                int seconds = TimeSpan.FromSeconds(value / 1000).Seconds;
                 ComboHH.Text = hours.ToString("D2");
                 ComboMM.Text = minutes.ToString("D2");
                 ComboSS.Text = seconds.ToString("D2");

@@ -17,16 +17,16 @@ namespace CallQEditor
 
         public void Calibrate(int firstEventTime, int lastEventTime)
         {
-            ProgressIndicator.Minimum = (double)firstEventTime;
-            ProgressIndicator.Maximum = (double)lastEventTime;
-            ProgressIndicator.Value = (double)firstEventTime;
+            ProgressIndicator.Minimum = firstEventTime;
+            ProgressIndicator.Maximum = lastEventTime;
+            ProgressIndicator.Value = firstEventTime;
             TotalTime.Content = TimeToString(lastEventTime);
 
         }
 
         public void UpdateVideoPosition(int videoPosition)
         {
-            ProgressIndicator.Value = (double)videoPosition;
+            ProgressIndicator.Value = videoPosition;
             ProgressTime.Content = TimeToString(videoPosition);
         }
 
@@ -34,11 +34,11 @@ namespace CallQEditor
         {
             int secs = val / TimeConstants.MILLISECONDS_IN_SECOND;
             int hh = secs / TimeConstants.SECONDS_IN_HOUR;
-            int ss = secs % TimeConstants.SECONDS_IN_HOUR;
-            int mm = ss / TimeConstants.SECONDS_IN_MINUTE; 
-            int hh_ss = ss % TimeConstants.SECONDS_IN_MINUTE;
+            int secondsOfHour = secs % TimeConstants.SECONDS_IN_HOUR;
+            int mm = secondsOfHour / TimeConstants.SECONDS_IN_MINUTE; 
+            int secondsOfMinute = secondsOfHour % TimeConstants.SECONDS_IN_MINUTE;
 
-            return hh.ToString("D2") + ":" + mm.ToString("D2") + ":" + hh_ss.ToString("D2");
+            return hh.ToString("D2") + ":" + mm.ToString("D2") + ":" + secondsOfMinute.ToString("D2");
 
         }
     }
