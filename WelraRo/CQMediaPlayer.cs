@@ -21,7 +21,7 @@ namespace WelraRo
         int GetVideoPosition();
 		int GetVideoDuration();
 		void SetVideoSource(Uri videoSource);
-		void CallibrateMediaPlayer();
+		void CalibrateMediaPlayer();
         void Close();
 	}
 }

@@ -174,7 +174,7 @@ namespace WelraRo
         {
             get
             {
-                String path_to_video = null;
+                String pathToVideo = null;
 
                 // Always use the file name as video if test show
 
@@ -187,21 +187,21 @@ namespace WelraRo
                 {
                     case CQShowType.STUDIO_SHOW:
 
-                        path_to_video = PathToStudioVideoFile;
+                        pathToVideo = PathToStudioVideoFile;
                         break;
 
                     case CQShowType.TRAINER_CALLQ_SHOW: 
 
-                        path_to_video = PathToShowData + "\\" + ShowProperties.VideoFileName;
+                        pathToVideo = PathToShowData + "\\" + ShowProperties.VideoFileName;
                         break;
 
                     case CQShowType.TRAINER_IMPORTED_SHOW: 
 
-                        path_to_video = PathToShowData + "\\" + ShowProperties.VideoFileName;
+                        pathToVideo = PathToShowData + "\\" + ShowProperties.VideoFileName;
                         break;
                 }
 
-                return path_to_video;
+                return pathToVideo;
             }
         }
 

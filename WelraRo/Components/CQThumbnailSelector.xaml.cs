@@ -92,8 +92,7 @@ namespace WelraRo.Components
             get
             {
                 TimeSpan ts = TimeSpan.FromMilliseconds(this.VideoTime);
-                string vtp = $"{ts.Hours:D2}:{ts.Minutes:D2}:{ts.Seconds:D2}";
-                return vtp;
+                return $"{ts.Hours:D2}:{ts.Minutes:D2}:{ts.Seconds:D2}";
             }
         }
 
@@ -124,16 +123,16 @@ namespace WelraRo.Components
             }
 
             TimeSpan videoDuration = this.Media.NaturalDuration.TimeSpan;
-            int vd = (int)(videoDuration.TotalMilliseconds);
+            int videoLength = (int)(videoDuration.TotalMilliseconds);
 
-            this.VideoEndTime = vd;
+            this.VideoEndTime = videoLength;
 
             ProgressBar.Minimum = 0;
-            ProgressBar.Maximum = vd;
+            ProgressBar.Maximum = videoLength;
 
             if (videoTime == -1)
             {
-                this.VideoTime = (VideoThumbnailOffset != -1) ? VideoThumbnailOffset : this.VideoTime = vd / 4;
+                this.VideoTime = (VideoThumbnailOffset != -1) ? VideoThumbnailOffset : videoLength / 4;
             }
         }
 

@@ -95,7 +95,7 @@ namespace WelraRo.Components
             return Convert.ToInt32(VideoPlayer.Position.TotalMilliseconds);
         }
 
-        public void CallibrateMediaPlayer()
+        public void CalibrateMediaPlayer()
         {
 
         }

@@ -68,10 +68,10 @@ namespace WelraRo.Components
       int displayCount = 0;
       for (int i=0; i<cuePtr; i++)
       {
-        CueDisplay cueDisply = cueDisplays[i];
-        if (cueDisply.Visibility == Visibility.Visible)
+        CueDisplay cueDisplay = cueDisplays[i];
+        if (cueDisplay.Visibility == Visibility.Visible)
         {
-          cues.Add(new CQCue(cueDisply.operatorLabel.Content as string, cueDisply.CueNumber, cueDisply.CuePointNumber));
+          cues.Add(new CQCue(cueDisplay.operatorLabel.Content as string, cueDisplay.CueNumber, cueDisplay.CuePointNumber));
         }
       }
       displayCount = 0;
@@ -96,10 +96,10 @@ namespace WelraRo.Components
       List<CQCue> cues = new List<CQCue>();
       for (int i = 0; i < cuePtr; i++)
       {
-        CueDisplay cueDisply = cueDisplays[i];
-        if (cueDisply.Visibility == Visibility.Visible)
+        CueDisplay cueDisplay = cueDisplays[i];
+        if (cueDisplay.Visibility == Visibility.Visible)
         {
-          cues.Add(new CQCue(cueDisply.operatorLabel.Content as string, cueDisply.CueNumber, cueDisply.CuePointNumber));
+          cues.Add(new CQCue(cueDisplay.operatorLabel.Content as string, cueDisplay.CueNumber, cueDisplay.CuePointNumber));
         }
       }
       return cues;

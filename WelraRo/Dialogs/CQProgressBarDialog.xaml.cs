@@ -49,9 +49,9 @@ namespace WelraRo.Dialogs
         }
 
         /// <summary>
-        /// CQProgressBarDialog constructor. Takes in configuration parameters as a CQProcrssBarDialogSettings object
+        /// CQProgressBarDialog constructor. Takes in configuration parameters as a CQProgressBarDialogSettings object
         /// </summary>
-        /// <param name="settings">CQProcrssBarDialogSettings object that specifies configuration parameters for the dialog</param>
+        /// <param name="settings">CQProgressBarDialogSettings object that specifies configuration parameters for the dialog</param>
         public CQProgressBarDialog(CQProgressBarDialogSettings settings)
         {
             InitializeComponent();
@@ -213,7 +213,7 @@ namespace WelraRo.Dialogs
         /// <param name="owner">Parent Window</param>
         /// <param name="label">Dialog Title</param>
         /// <param name="operation">Action<BackgroundWorker, DoWorkEventArgs>. work method to be run on the background worker, with signature (BackgroundWorker worker, DoworkEventArgs args). Can be Lambda function or function pointer</param>
-        /// <param name="settings">Look and feel settings object (CQProcrssBarDialogSettings). Can be null</param>
+        /// <param name="settings">Look and feel settings object (CQProgressBarDialogSettings). Can be null</param>
         /// <returns></returns>
         public static CQProgressBarDialogResult Execute(Window owner, string label, Action<BackgroundWorker, DoWorkEventArgs> operation, CQProgressBarDialogSettings settings)
         {

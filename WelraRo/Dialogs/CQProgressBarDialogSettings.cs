@@ -1,7 +1,7 @@
 namespace WelraRo.Dialogs
 {
     /// <summary>
-    /// Parameters to be used to control the look and feel of the CQprogressBarDialog
+    /// Parameters to be used to control the look and feel of the CQProgressBarDialog
     /// </summary>
     public class CQProgressBarDialogSettings
     {

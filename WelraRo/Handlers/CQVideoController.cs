@@ -141,7 +141,7 @@ namespace WelraRo.Handlers
         public void MediaPlayerOpened()
         {
             this.PauseVideo();
-            videoControl.CallibrateMediaPlayer();
+            videoControl.CalibrateMediaPlayer();
             videoEventHandler.HandleMediaOpened();
         }
 
@@ -181,11 +181,11 @@ namespace WelraRo.Handlers
 
             if (this.GetVideoPosition() > NextVideoMarker.ScheduledTime)
             {
-                CQVideoMarker cqvm = this.NextVideoMarker;
+                CQVideoMarker videoMarker = this.NextVideoMarker;
                 this.NextVideoMarker = null;
                 // raise the event for the VideoMarker therefore updating the pending cue for the operator
                 // and causing the sequence to advance 
-                videoEventHandler.HandleVideoMarkerEvent(cqvm);
+                videoEventHandler.HandleVideoMarkerEvent(videoMarker);
             }
         }
 

@@ -368,8 +368,8 @@ namespace WelraRo.Timers
 
         void UpdateSegmentGeometry()
         {
-            int ImportSegmentCharacterWidth = _segmentCharacterWidth;
-            int ImportSegmentCharacterHeight = _segmentCharacterHeight;
+            int previousCharacterWidth = _segmentCharacterWidth;
+            int previousCharacterHeight = _segmentCharacterHeight;
 
             if (double.IsNaN(this.ActualWidth) || double.IsNaN(this.ActualHeight) ||
               (this.ActualWidth <= 0) || (this.ActualHeight <= 0))
@@ -377,28 +377,28 @@ namespace WelraRo.Timers
                 return;
             }
 
-            int DynamicVariable = (int)((this.ActualWidth - MINIMUM_PADDING_X) / (double)MINIMUM_SEGMENT_SIZE);
-            _segmentCharacterWidth = DynamicVariable * MINIMUM_SEGMENT_SIZE;
+            int segmentUnit = (int)((this.ActualWidth - MINIMUM_PADDING_X) / (double)MINIMUM_SEGMENT_SIZE);
+            _segmentCharacterWidth = segmentUnit * MINIMUM_SEGMENT_SIZE;
 
-            DynamicVariable = (int)((this.ActualHeight - MINIMUM_PADDING_Y) / MINIMUM_SEGMENT_SIZE / 2);
-            _segmentCharacterHeight = DynamicVariable * MINIMUM_SEGMENT_SIZE * 2;
+            segmentUnit = (int)((this.ActualHeight - MINIMUM_PADDING_Y) / MINIMUM_SEGMENT_SIZE / 2);
+            _segmentCharacterHeight = segmentUnit * MINIMUM_SEGMENT_SIZE * 2;
 
-            DynamicVariable = Math.Min(_segmentCharacterWidth / MINIMUM_SEGMENT_SIZE,
+            segmentUnit = Math.Min(_segmentCharacterWidth / MINIMUM_SEGMENT_SIZE,
                        _segmentCharacterHeight / MINIMUM_SEGMENT_SIZE / 2);
 
-            if (ImportSegmentCharacterWidth != _segmentCharacterWidth ||
-                    ImportSegmentCharacterHeight != _segmentCharacterHeight)
+            if (previousCharacterWidth != _segmentCharacterWidth ||
+                    previousCharacterHeight != _segmentCharacterHeight)
             {
                 if (_segment0 != null)
                 {
                     PointCollection myPointCollection = _segment0.Points;
-                    myPointCollection[0] = new Point(1 + DynamicVariable, DynamicVariable);
-                    myPointCollection[1] = new Point(1 + DynamicVariable * 2, 0);
-                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, 0);
-                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - DynamicVariable, DynamicVariable);
-                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[5] = new Point(1 + DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[6] = new Point(1 + DynamicVariable, DynamicVariable);
+                    myPointCollection[0] = new Point(1 + segmentUnit, segmentUnit);
+                    myPointCollection[1] = new Point(1 + segmentUnit * 2, 0);
+                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, 0);
+                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - segmentUnit, segmentUnit);
+                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[5] = new Point(1 + segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[6] = new Point(1 + segmentUnit, segmentUnit);
                     _segment0.Points = myPointCollection;
 
                     Canvas.SetLeft(_segment0, MINIMUM_PADDING_X / 2);
@@ -408,45 +408,45 @@ namespace WelraRo.Timers
                 if (_segment1 != null)
                 {
                     PointCollection myPointCollection = _segment1.Points;
-                    myPointCollection[0] = new Point(1 + DynamicVariable, DynamicVariable);
-                    myPointCollection[1] = new Point(1 + DynamicVariable * 2, 0);
-                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, 0);
-                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - DynamicVariable, DynamicVariable);
-                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[5] = new Point(1 + DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[6] = new Point(1 + DynamicVariable, DynamicVariable);
+                    myPointCollection[0] = new Point(1 + segmentUnit, segmentUnit);
+                    myPointCollection[1] = new Point(1 + segmentUnit * 2, 0);
+                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, 0);
+                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - segmentUnit, segmentUnit);
+                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[5] = new Point(1 + segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[6] = new Point(1 + segmentUnit, segmentUnit);
                     _segment1.Points = myPointCollection;
 
                     Canvas.SetLeft(_segment1, MINIMUM_PADDING_X / 2);
-                    Canvas.SetTop(_segment1, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - DynamicVariable);
+                    Canvas.SetTop(_segment1, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - segmentUnit);
                 }
 
                 if (_segment2 != null)
                 {
                     PointCollection myPointCollection = _segment2.Points;
-                    myPointCollection[0] = new Point(1 + DynamicVariable, DynamicVariable);
-                    myPointCollection[1] = new Point(1 + DynamicVariable * 2, 0);
-                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, 0);
-                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - DynamicVariable, DynamicVariable);
-                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[5] = new Point(1 + DynamicVariable * 2, DynamicVariable * 2);
-                    myPointCollection[6] = new Point(1 + DynamicVariable, DynamicVariable);
+                    myPointCollection[0] = new Point(1 + segmentUnit, segmentUnit);
+                    myPointCollection[1] = new Point(1 + segmentUnit * 2, 0);
+                    myPointCollection[2] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, 0);
+                    myPointCollection[3] = new Point(-1 + _segmentCharacterWidth - segmentUnit, segmentUnit);
+                    myPointCollection[4] = new Point(-1 + _segmentCharacterWidth - segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[5] = new Point(1 + segmentUnit * 2, segmentUnit * 2);
+                    myPointCollection[6] = new Point(1 + segmentUnit, segmentUnit);
                     _segment2.Points = myPointCollection;
 
                     Canvas.SetLeft(_segment2, MINIMUM_PADDING_X / 2);
-                    Canvas.SetTop(_segment2, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight - DynamicVariable * 2);
+                    Canvas.SetTop(_segment2, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight - segmentUnit * 2);
                 }
 
                 if (_segment3 != null)
                 {
                     PointCollection myPointCollection = _segment3.Points;
-                    myPointCollection[0] = new Point(DynamicVariable, 1 + DynamicVariable);
-                    myPointCollection[1] = new Point(DynamicVariable * 2, 1 + DynamicVariable * 2);
-                    myPointCollection[2] = new Point(DynamicVariable * 2, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[3] = new Point(DynamicVariable, -1 + _segmentCharacterHeight / 2);
-                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[5] = new Point(0, 1 + DynamicVariable * 2);
-                    myPointCollection[6] = new Point(DynamicVariable, 1 + DynamicVariable);
+                    myPointCollection[0] = new Point(segmentUnit, 1 + segmentUnit);
+                    myPointCollection[1] = new Point(segmentUnit * 2, 1 + segmentUnit * 2);
+                    myPointCollection[2] = new Point(segmentUnit * 2, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[3] = new Point(segmentUnit, -1 + _segmentCharacterHeight / 2);
+                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[5] = new Point(0, 1 + segmentUnit * 2);
+                    myPointCollection[6] = new Point(segmentUnit, 1 + segmentUnit);
                     _segment3.Points = myPointCollection;
 
                     Canvas.SetLeft(_segment3, MINIMUM_PADDING_X / 2);
@@ -456,49 +456,49 @@ namespace WelraRo.Timers
                 if (_segment4 != null)
                 {
                     PointCollection myPointCollection = _segment4.Points;
-                    myPointCollection[0] = new Point(DynamicVariable, 1 + DynamicVariable);
-                    myPointCollection[1] = new Point(DynamicVariable * 2, 1 + DynamicVariable * 2);
-                    myPointCollection[2] = new Point(DynamicVariable * 2, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[3] = new Point(DynamicVariable, -1 + _segmentCharacterHeight / 2);
-                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[5] = new Point(0, 1 + DynamicVariable * 2);
-                    myPointCollection[6] = new Point(DynamicVariable, 1 + DynamicVariable);
+                    myPointCollection[0] = new Point(segmentUnit, 1 + segmentUnit);
+                    myPointCollection[1] = new Point(segmentUnit * 2, 1 + segmentUnit * 2);
+                    myPointCollection[2] = new Point(segmentUnit * 2, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[3] = new Point(segmentUnit, -1 + _segmentCharacterHeight / 2);
+                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[5] = new Point(0, 1 + segmentUnit * 2);
+                    myPointCollection[6] = new Point(segmentUnit, 1 + segmentUnit);
                     _segment4.Points = myPointCollection;
 
-                    Canvas.SetLeft(_segment4, MINIMUM_PADDING_X / 2 + _segmentCharacterWidth - DynamicVariable * 2);
+                    Canvas.SetLeft(_segment4, MINIMUM_PADDING_X / 2 + _segmentCharacterWidth - segmentUnit * 2);
                     Canvas.SetTop(_segment4, MINIMUM_PADDING_Y / 2);
                 }
 
                 if (_segment5 != null)
                 {
                     PointCollection myPointCollection = _segment5.Points;
-                    myPointCollection[0] = new Point(DynamicVariable, 1 + DynamicVariable);
-                    myPointCollection[1] = new Point(DynamicVariable * 2, 1 + DynamicVariable * 2);
-                    myPointCollection[2] = new Point(DynamicVariable * 2, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[3] = new Point(DynamicVariable, -1 + _segmentCharacterHeight / 2);
-                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[5] = new Point(0, 1 + DynamicVariable * 2);
-                    myPointCollection[6] = new Point(DynamicVariable, 1 + DynamicVariable);
+                    myPointCollection[0] = new Point(segmentUnit, 1 + segmentUnit);
+                    myPointCollection[1] = new Point(segmentUnit * 2, 1 + segmentUnit * 2);
+                    myPointCollection[2] = new Point(segmentUnit * 2, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[3] = new Point(segmentUnit, -1 + _segmentCharacterHeight / 2);
+                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[5] = new Point(0, 1 + segmentUnit * 2);
+                    myPointCollection[6] = new Point(segmentUnit, 1 + segmentUnit);
                     _segment5.Points = myPointCollection;
 
                     Canvas.SetLeft(_segment5, MINIMUM_PADDING_X / 2);
-                    Canvas.SetTop(_segment5, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - DynamicVariable);
+                    Canvas.SetTop(_segment5, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - segmentUnit);
                 }
 
                 if (_segment6 != null)
                 {
                     PointCollection myPointCollection = _segment6.Points;
-                    myPointCollection[0] = new Point(DynamicVariable, 1 + DynamicVariable);
-                    myPointCollection[1] = new Point(DynamicVariable * 2, 1 + DynamicVariable * 2);
-                    myPointCollection[2] = new Point(DynamicVariable * 2, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[3] = new Point(DynamicVariable, -1 + _segmentCharacterHeight / 2);
-                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - DynamicVariable);
-                    myPointCollection[5] = new Point(0, 1 + DynamicVariable * 2);
-                    myPointCollection[6] = new Point(DynamicVariable, 1 + DynamicVariable);
+                    myPointCollection[0] = new Point(segmentUnit, 1 + segmentUnit);
+                    myPointCollection[1] = new Point(segmentUnit * 2, 1 + segmentUnit * 2);
+                    myPointCollection[2] = new Point(segmentUnit * 2, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[3] = new Point(segmentUnit, -1 + _segmentCharacterHeight / 2);
+                    myPointCollection[4] = new Point(0, -1 + _segmentCharacterHeight / 2 - segmentUnit);
+                    myPointCollection[5] = new Point(0, 1 + segmentUnit * 2);
+                    myPointCollection[6] = new Point(segmentUnit, 1 + segmentUnit);
                     _segment6.Points = myPointCollection;
 
-                    Canvas.SetLeft(_segment6, MINIMUM_PADDING_X / 2 + _segmentCharacterWidth - DynamicVariable * 2);
-                    Canvas.SetTop(_segment6, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - DynamicVariable);
+                    Canvas.SetLeft(_segment6, MINIMUM_PADDING_X / 2 + _segmentCharacterWidth - segmentUnit * 2);
+                    Canvas.SetTop(_segment6, MINIMUM_PADDING_Y / 2 + _segmentCharacterHeight / 2 - segmentUnit);
 
                 }
             }
